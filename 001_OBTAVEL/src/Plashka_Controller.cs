@@ -1,0 +1,74 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Plashka_Controller : MonoBehaviour
+{
+	public static Plashka_Controller Instance { get; private set; }
+
+	public void Awake()
+	{
+		Instance = this;
+	}
+
+	[SerializeField]
+	private Image Plashka;
+
+	private void Start()
+	{
+		Plashka.GetComponent<Image>().enabled = false;
+		// Kept across scenes, and Instance points at whichever copy ran Awake last.
+		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+	}
+
+	public void Show_Plashka(bool stat)
+	{
+		if (stat)
+		{
+			Plashka.GetComponent<Image>().enabled = true;
+		}
+		else
+		{
+			Plashka.GetComponent<Image>().enabled = false;
+		}
+	}
+
+	private void Update()
+	{
+		Debug.Log(Screen.dpi);
+	}
+
+	public void Get_Size_Banner()
+	{
+		Vector2 bannerSizeInPX = ManagerGoogle.GetBannerSizeInPX();
+		float num = (float)Camera.main.pixelWidth;
+		float num2 = (float)Camera.main.pixelHeight;
+		float num3 = (float)Plashka_Controller.DisplayMetricsAndroid.WidthPixels;
+		float num4 = (float)Plashka_Controller.DisplayMetricsAndroid.HeightPixels;
+		Debug.Log("Size Wight  = " + num.ToString());
+		Debug.Log("Size Height  = " + num2.ToString());
+		Debug.Log("Size WightN  = " + num3.ToString());
+		Debug.Log("Size HeightN  = " + num4.ToString());
+		Debug.Log("Size plashka   111  = " + Plashka.transform.localScale);
+		Debug.Log("Size plashka   222  = " + Plashka.GetComponent<RectTransform>().localScale);
+		Debug.Log("Size banner  = " + bannerSizeInPX.ToString());
+		Debug.Log("works");
+		RectTransform component = Plashka.GetComponent<RectTransform>();
+		// At 280 dpi this gives 320*2.8/1.4 = 640 by 50*2.8/1.4 = 100. If Screen.dpi reports 0,
+		// the size becomes zero.
+		component.sizeDelta = new Vector2(320f, 50f) * (Screen.dpi / 100f) / 1.4f;
+		Debug.Log(Plashka.GetComponent<RectTransform>().rect.height + " " + Plashka.GetComponent<RectTransform>().rect.width);
+	}
+
+	public class DisplayMetricsAndroid
+	{
+		public static int HeightPixels { get; protected set; }
+
+		public static int WidthPixels { get; protected set; }
+
+		static DisplayMetricsAndroid()
+		{
+		}
+	}
+}

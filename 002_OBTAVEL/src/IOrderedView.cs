@@ -1,0 +1,10 @@
+namespace OBTAVEL
+{
+	public interface IOrderedView
+	{
+		/// <summary>
+		/// Called whenever the view's visibility changes, with the new state.
+		/// </summary>
+		void OnVisibilityChanged(bool visible);
+	}
+}

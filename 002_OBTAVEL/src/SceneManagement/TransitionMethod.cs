@@ -1,0 +1,15 @@
+using System;
+
+namespace OBTAVEL.SceneManagement
+{
+	[System.Serializable]
+	public enum TransitionMethod
+	{
+		/// <summary>
+		/// Serialized by index, so add new methods only at the end.
+		/// </summary>
+		Default,
+		Tween,
+		None,
+	}
+}
