@@ -6,7 +6,7 @@ namespace OBTAVEL {
 	/// <summary>
 	/// Wrapper for Async Operation loading. 
 	/// </summary>
-	public class LoadableAsyncOperation : ILoadable {
+	public class LoadableAsyncOperation : ILoadable, IEnumerator {
 		protected UnityEngine.AsyncOperation operation;
 
 		protected bool disposed;

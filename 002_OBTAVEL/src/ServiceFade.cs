@@ -110,7 +110,7 @@ namespace OBTAVEL
 		// ---
 
 		// --- Effect's calling
-		public static Coroutine FadeScreen(float target_alpha, float duration, Action callback) {
+		public static Coroutine FadeScreen(float target_alpha, float duration, Action callback = null) {
 			return FadeScreen(target_alpha, duration, callback, Color.clear);
 		}
 

@@ -14,5 +14,6 @@ namespace OBTAVEL
 		Obsolete = 3,
 		JsonSeveralRoot = 4,
 		XmlSeveralRoot = 5,
+		Auto = 6, // format taken from the content; LoadableLangText rejects it
 	}
 }

@@ -11,5 +11,6 @@ namespace OBTAVEL.SceneManagement
 		Default,
 		Tween,
 		None,
+		TransitionScreen = Tween, // the game's name for the loading-screen transition
 	}
 }
