@@ -20,7 +20,7 @@ public static class CameraExtension
     /// <summary>
     /// Call CamStartProperties first, or this tweens toward zero size and the origin.
     /// </summary>
-    public static void ToStartPosition(this Camera camera, float timeTween)
+    public static void ToStartPosition(this Camera camera, float timeTween = 1)
     {
         camera.DOOrthoSize(orthoSize, timeTween);
         camera.transform.DOMoveX(cameraPosition.x, timeTween);
@@ -30,7 +30,7 @@ public static class CameraExtension
     /// <summary>
     /// The zoom and move tweens start together and share one duration.
     /// </summary>
-    public static void CamMoveX(this Camera camera, float x, float orthoSize, float timeTween)
+    public static void CamMoveX(this Camera camera, float x, float orthoSize, float timeTween = 1)
     {
         camera.DOOrthoSize(orthoSize, timeTween);
         camera.transform.DOMoveX(x, timeTween);
@@ -42,7 +42,7 @@ public static class CameraExtension
         camera.transform.DOMoveY(y, timeTween);
     }
 
-    public static void CamProperties(this Camera camera, float x, float y, float orthoSize, float timeTween)
+    public static void CamProperties(this Camera camera, float x, float y, float orthoSize, float timeTween = 1)
     {
           camera.DOOrthoSize(orthoSize, timeTween);
           camera.transform.DOMoveX(x, timeTween);

@@ -29,7 +29,7 @@ namespace CamProperties
         /// <summary>
         /// A Pos other than X or Y moves nothing, but the zoom still runs.
         /// </summary>
-        internal static void CamProperties(float Position, float OrthoSizeCam, Pos Coordinat, float TimeTween)
+        internal static void CamProperties(float Position, float OrthoSizeCam, Pos Coordinat, float TimeTween = 1)
         {
             if (Coordinat == Pos.X) Camera.main.transform.DOMoveX(Position, TimeTween);
             else if (Coordinat == Pos.Y) Camera.main.transform.DOMoveY(Position, TimeTween);
@@ -59,7 +59,7 @@ namespace CamProperties
 
             }); 
         }
-        public static void CamProperties(float PosXCam, float PosYCam, float OrthoSizeCam, float TimeTween, bool restart, float DelayCall)
+        public static void CamProperties(float PosXCam, float PosYCam, float OrthoSizeCam, float TimeTween, bool restart = false, float DelayCall = 0)
         {
             DOVirtual.DelayedCall(DelayCall, () =>
             {
