@@ -19,8 +19,7 @@ namespace Tests
         {
             if (booted) { Settle(); return; }
             booted = true;
-            Host.RegisterScene("OBTAVEL_Splash", () => { });
-            Host.RegisterScene("main", () => { });
+            Example.Scenes.Register();
             Host.Start();
             Assert.True(Host.StepUntil(() => SceneLoaderBase.GetCurrentSceneName() == "main" && !SceneLoaderBase.IsLoadingLevel(), 30f));
         }

@@ -615,20 +615,19 @@ public class EventSoundController : MonoBehaviour
         }
         else if (IceCream.Instance.glassNum > 5 && IceCream.Instance.glassNum <= 11)
         {
-            IceCream.Instance.glass[IceCream.Instance.glassNum].transform.Find("смузи_1 (1)").transform.DOScaleY(0.608799f, 1);
-            IceCream.Instance.glass[IceCream.Instance.glassNum].transform.Find("смузи_1 (1)").transform.DOScaleX(0.633598f, 1);
-            IceCream.Instance.glass[IceCream.Instance.glassNum].transform.Find("смузи_1 (1)").transform.DOLocalMoveY(-0.154f, 1, false);
-            IceCream.Instance.glass[IceCream.Instance.glassNum].transform.Find("смузи_1 (1)").transform.DOLocalMoveX(-0.005f, 1, false);
+            IceCream.Instance.glass[IceCream.Instance.glassNum % 6].transform.Find("смузи_1 (1)").transform.DOScaleY(0.608799f, 1);
+            IceCream.Instance.glass[IceCream.Instance.glassNum % 6].transform.Find("смузи_1 (1)").transform.DOScaleX(0.633598f, 1);
+            IceCream.Instance.glass[IceCream.Instance.glassNum % 6].transform.Find("смузи_1 (1)").transform.DOLocalMoveY(-0.154f, 1, false);
+            IceCream.Instance.glass[IceCream.Instance.glassNum % 6].transform.Find("смузи_1 (1)").transform.DOLocalMoveX(-0.005f, 1, false);
         }
         else if (IceCream.Instance.glassNum > 11)
         {
-            IceCream.Instance.glass[IceCream.Instance.glassNum].transform.Find("смузи_1 (2)").transform.DOScaleY(0.7456106f, 1);
-            IceCream.Instance.glass[IceCream.Instance.glassNum].transform.Find("смузи_1 (2)").transform.DOScaleX(0.6599616f, 1);
-            IceCream.Instance.glass[IceCream.Instance.glassNum].transform.Find("смузи_1 (2)").transform.DOLocalMoveY(0.072f, 1, false);
-            IceCream.Instance.glass[IceCream.Instance.glassNum].transform.Find("смузи_1 (2)").transform.DOLocalMoveX(-0.001f, 1, false);
+            IceCream.Instance.glass[IceCream.Instance.glassNum % 6].transform.Find("смузи_1 (2)").transform.DOScaleY(0.7456106f, 1);
+            IceCream.Instance.glass[IceCream.Instance.glassNum % 6].transform.Find("смузи_1 (2)").transform.DOScaleX(0.6599616f, 1);
+            IceCream.Instance.glass[IceCream.Instance.glassNum % 6].transform.Find("смузи_1 (2)").transform.DOLocalMoveY(0.072f, 1, false);
+            IceCream.Instance.glass[IceCream.Instance.glassNum % 6].transform.Find("смузи_1 (2)").transform.DOLocalMoveX(-0.001f, 1, false);
         }
-        // Nothing here bounds glassNum against the glass array, so each call indexes the next
-        // glass.
+        // Each band of six calls walks the six glasses in turn.
         IceCream.Instance.glassNum++;
         
         

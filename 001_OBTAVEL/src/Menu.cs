@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using OBTAVEL;
+using Audio = OBTAVEL.Audio;
 
 /// <summary>
 /// Main menu: greets the child, waits for a tap on one of four tagged dishes, plays a voiced reply

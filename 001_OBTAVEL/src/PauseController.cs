@@ -43,7 +43,7 @@ public class PauseController : MonoBehaviour
             }
             
             // The tweened open size is 2, while the instant path uses 1.
-            pannel.DOScale(pannel_shown ? 2 : 0, anim_duration).SetEase(easing).OnComplete(() => 
+            pannel.DOScale(pannel_shown ? 2 : 0, anim_duration).SetEase(easing).SetUpdate(true).OnComplete(() => 
                                 {
                                     // Reads the field when the tween ends, so a reopen during the
                                     // close tween keeps time and sound paused.

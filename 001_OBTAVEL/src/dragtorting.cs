@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using OBTAVEL.Audio;
 using OBTAVEL;
+using Audio = OBTAVEL.Audio;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using OBTAVEL.SceneManagement;

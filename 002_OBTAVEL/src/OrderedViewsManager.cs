@@ -57,9 +57,7 @@ namespace OBTAVEL
             var current = last;
 			if(current == null)
 			{
-				// With an empty list, order -1 gives the first node order -1 rather than 1 as it
-				// does below.
-				last = new ViewNode(view, order != 0 ? order : 1);
+				last = new ViewNode(view, order != 0 && order != -1 ? order : 1);
 				last.next = last;
 				last.prev = last;
 				Refresh();

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 namespace OBTAVEL
 {
-    public abstract class ServiceMessage : AgentObject<ServiceMessage>
+    public class ServiceMessage : AgentObject<ServiceMessage>
     {
 		protected const string prefab_path = "ServiceMessage";
 
@@ -17,7 +17,7 @@ namespace OBTAVEL
 
 		public static ServiceMessage Show(string message, float duration = 0f)
 		{
-			if(CheckUIAgent(prefab_path))
+			if(CheckUIAgent(prefab_path) && !agent.is_empty_prefab)
 			{
 				agent.gameObject.SetActive(true);
 				agent.message.text = message;

@@ -139,6 +139,13 @@ namespace DG.Tweening
             t.delay = delay;
             return t;
         }
+
+        // true: the tween runs on unscaled time (goes on while Time.timeScale is 0).
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
+        {
+            t.ignoreTimeScale = isIndependentUpdate;
+            return t;
+        }
     }
 
     public static class TweenExtensions

@@ -37,7 +37,7 @@ namespace OBTAVEL
             return this;
         }
 
-        public BackgroundProcess SetNecessaryFor(Scenes[] necessary_for_scenes)
+        public BackgroundProcess SetNecessaryFor(string[] necessary_for_scenes)
         {
             loadable.SetNecessaryFor(necessary_for_scenes);
             return this;

@@ -14,7 +14,24 @@ namespace OBTAVEL.ADS
 		Middle_Centered,
 		Middle_Left,
 		Middle_Right,
-		Undefined
+		Undefined,
+		BottomVerticalRight,
+
+		// The same positions under the other names the files use.
+		Top = Top_Centered, TOP = Top_Centered, TopCenter = Top_Centered, TOP_CENTERED = Top_Centered,
+		TopLeft = Top_Left, TOP_LEFT = Top_Left,
+		TopRight = Top_Right, TOP_RIGHT = Top_Right,
+		Bottom = Bottom_Centered, BOTTOM = Bottom_Centered, BottomCenter = Bottom_Centered, BOTTOM_CENTERED = Bottom_Centered,
+		BottomLeft = Bottom_Left, BOTTOM_LEFT = Bottom_Left, BottomHorizontal = Bottom_Left,
+		BottomRight = Bottom_Right, BOTTOM_RIGHT = Bottom_Right, BottomHorizontalRight = Bottom_Right,
+		MidCenter = Middle_Centered,
+		MidLeft = Middle_Left, Left = Middle_Left,
+		MidRight = Middle_Right, Right = Middle_Right,
+		/// <summary>
+		/// No position: nothing loaded yet (NONE), not a banner (NA), any (ANY), leave the current
+		/// one (Keep, AUTO).
+		/// </summary>
+		NONE = Undefined, NA = Undefined, ANY = Undefined, Keep = Undefined, AUTO = Undefined
 	};
 
 	public static class AdUtils

@@ -12,7 +12,13 @@ namespace OBTAVEL.ADS
 		/// <summary>
 		/// Kept at 255 apart from the others, outside the range of real ad types.
 		/// </summary>
-		None = 255
+		None = 255,
+
+		// The same types under the other names the files use.
+		Banner = Small, BANNER = Small, banner = Small,
+		interstitial = Interstitial, INTERSTITIAL = Interstitial,
+		Reward = Rewarded, REWARDED = Rewarded, rewarded = Rewarded,
+		native = Native
 	};
 
 	public interface IAdsManager
@@ -45,9 +51,10 @@ namespace OBTAVEL.ADS
 		void SetConsent(bool consent);
 
 		/// <summary>
-		/// Fills both out values with the details of the last ad of this type.
+		/// The details of the last ad of this type: "identifier(mediation)" while it shows, else the
+		/// stored record.
 		/// </summary>
-		void GetLastInfo(AdType type, out string label, out string mediation);
+		string GetLastInfo(AdType type);
 		/// <summary>
 		/// May hold more than one status per type, one for each ad instance.
 		/// </summary>

@@ -35,6 +35,7 @@ namespace OBTAVEL.Localization
             }
         }
 
+        [XmlIgnore]
         public Languages.Language loaded_lang { get; internal set; }
 
         /// <summary>

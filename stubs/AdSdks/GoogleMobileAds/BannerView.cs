@@ -13,6 +13,8 @@ namespace GoogleMobileAds.Api
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+
         public void LoadAd(AdRequest request)
         {
             Host.Later(() =>

@@ -1,4 +1,4 @@
-// Plain stand-in of Google Mobile Ads' MobileAds, AdRequest and AdFailedToLoadEventArgs.
+// Plain stand-in of Google Mobile Ads' MobileAds, AdRequest, AdSize, AdPosition and AdFailedToLoadEventArgs.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -31,6 +31,16 @@ namespace GoogleMobileAds.Api
                 return new AdRequest();
             }
         }
+    }
+
+    public class AdSize
+    {
+        public AdSize(int width, int height) { }
+    }
+
+    public enum AdPosition
+    {
+        Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center
     }
 
     public class AdFailedToLoadEventArgs : EventArgs

@@ -49,6 +49,28 @@ namespace JamRecipe.Cooking
             cover.SetActive(true);
         }
 
+        /// <summary>
+        /// The washing bounce: each tap moves the colander between its low and high rest heights,
+        /// tossing the fruit up on the way up. The high bottom keeps the fruit inside meanwhile.
+        /// </summary>
+        public void ThrowColander()
+        {
+            AudioController.PlaySound("plop", StreamGroup.FX);
+            bottomHigh.SetActive(true);
+            if (transform.position.y <= -0.258f)
+            {
+                transform.DOMoveY(0.268f, 0.1f);
+                foreach (Fruit fruit in GetComponentsInChildren<Fruit>())
+                {
+                    fruit.AddForce();
+                }
+            }
+            else if (transform.position.y >= 0.268f)
+            {
+                transform.DOMoveY(-0.258f, 0.1f);
+            }
+        }
+
         public IEnumerator DropToSaucepan(List<Fruit> fruits, Transform saucepan)
         {
             // Two waits in sequence: first to a midpoint, then over the saucepan, so the colander

@@ -26,6 +26,26 @@ namespace OBTAVEL.ADS.Core
 		NotSupportedType,
 		Ignored,
 		Skiped,
-		FirstStart
+		FirstStart,
+		/// <summary>
+		/// Nothing started yet: a provider before Init, a listener before it is bound.
+		/// </summary>
+		Unknown,
+		// Listener states the debug window greys out.
+		CLOSED,
+		LEFT_APPLICATION,
+		OPENING,
+		INVALID_REQUEST,
+
+		// The same states under the other names the files use.
+		NONE = Unknown, Unavailible = Unknown,
+		Ready = Idle, READY = Idle,
+		WAITING = Loading,
+		Disabled = Timeout, CANCELED = Timeout,
+		Failure = Error, ERROR = Error,
+		ListenerFailure = NotSupportedType,
+		Suspended = Skiped,
+		Inited = FirstStart, FullUpdate = FirstStart,
+		NotReady = Pending
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Assertions;
+using OBTAVEL.ADS.Managers;
 
 namespace OBTAVEL.ADS.Core
 {
@@ -8,7 +9,7 @@ namespace OBTAVEL.ADS.Core
     /// Static entry point: builds providers and per-type managers from settings, and follows remote
     /// on/off switches and delays.
     /// </summary>
-    sealed class AdsManager
+    sealed class AdsManager : IAdsManager
     {
         /// <summary>
         /// Bit flags for which ad types remote settings allow; Native has no manager.
@@ -50,6 +51,10 @@ namespace OBTAVEL.ADS.Core
 
             UpdateRemoteSettings();
             RemoteSettings.Updated += UpdateRemoteSettings;            
+
+            // Ads start with the game, switched off while an ads-related product is owned.
+            AdsInterop.manager = new AdsManager();
+            AdsInterop.InitialiseAds(OBTAVEL.IAP.BillingManagerBase.ShouldCancelAdmob(null));
         }
 
         static void UpdateRemoteSettings()

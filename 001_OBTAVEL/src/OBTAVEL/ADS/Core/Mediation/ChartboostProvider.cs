@@ -6,7 +6,7 @@ namespace OBTAVEL.ADS.Core.Mediation {
 
 	//https://answers.chartboost.com/en-us/articles/205024025-iOS-Integration-Guide-v7
 
-	[AdsProviderNet(Name: "Chartboost", Free: true)]
+	[AdsProviderNet(network: "Chartboost", singleton: true)]
 	public class ChartboostProvider : AdProviderBase {
 
 		/// <summary>

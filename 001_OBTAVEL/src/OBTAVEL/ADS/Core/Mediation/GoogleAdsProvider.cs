@@ -36,9 +36,9 @@ namespace OBTAVEL.ADS.Core.Mediation
                 {
                     DisposeAd();
 
-                    // The base LoadAd is expected to create the banner field; the event
-                    // subscriptions below dereference it.
+                    // A new banner view for every load; ConvertAdPosition gives TopCenter, the SDK's Top.
                     base.LoadAd(position_changed, size_changed);
+                    banner = new BannerView(ad_unit, new GoogleMobileAds.Api.AdSize(_size.w, _size.h), GoogleMobileAds.Api.AdPosition.Top);
                     banner.OnAdFailedToLoad += Banner_OnAdFailedToLoad;
                     banner.OnAdLeavingApplication += OnAdClicked;
                     banner.OnAdLoaded += OnAdLoaded;

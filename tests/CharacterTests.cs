@@ -1,0 +1,44 @@
+// J26 the characters: Hippo walks and talks to the end; PepaAnimatorController's random trigger every 7 s.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Rendering;
+using UnityHost;
+using Xunit;
+
+namespace Tests
+{
+    public class CharacterTests
+    {
+        [Fact]
+        public void HippoWalksAndTalksToTheEndAndPeppaFiresARandomTriggerEvery7Seconds()
+        {
+            Hippo hippo = null;
+            Game.SwitchTo("characters", () =>
+            {
+                hippo = new GameObject("hippo", typeof(Animator), typeof(SortingGroup)).AddComponent<Hippo>();
+                var peppa = new GameObject("peppa", typeof(Animator));
+                peppa.AddComponent<PepaAnimatorController>().pepaAnim = peppa.GetComponent<Animator>();
+            });
+            var animator = hippo.GetComponent<Animator>();
+            Host.ClearRecord();
+
+            hippo.Move(new Vector3(3f, 1f, 0f), 1f, Hippo.Direction.None, Hippo.Direction.Left);
+            hippo.Talk("hp-1");
+            Assert.True(animator.GetBool("talk"));
+            Host.Step(1.1f);
+            Assert.Equal(new Vector3(3f, 1f, 0f), hippo.transform.position);
+            Assert.Equal(new[] { "anim: hippo walk_joy", "anim: hippo idle" }, Host.Record.Where(l => l.StartsWith("anim: hippo")));
+            Assert.Equal(180f, hippo.transform.eulerAngles.y, 3);
+            Assert.True(Host.StepUntil(() => !animator.GetBool("talk"), 30f));
+
+            Host.ClearRecord();
+            Assert.True(Host.StepUntil(() => Host.Saw("anim: peppa idle"), 8f));
+            float first = Time.time;
+            Host.ClearRecord();
+            Assert.True(Host.StepUntil(() => Host.Saw("anim: peppa idle"), 8f));
+            Assert.InRange(Time.time - first, 6.95f, 7.05f);
+            string[] triggers = { "peppa_interested", "peppa_interested_kake", "peppa_help_pankake", "joy_peppa_spoon" };
+            Assert.Contains(Host.Record.Single(l => l.StartsWith("anim: peppa ") && l != "anim: peppa idle").Substring("anim: peppa ".Length), triggers);
+        }
+    }
+}
