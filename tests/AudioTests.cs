@@ -15,6 +15,7 @@ namespace Tests
         public void J8_PlaySoundPlaysOnFxAndReleaseStopsOnlyItsGroup()
         {
             Game.Boot();
+            AudioController.Release(StreamGroup.FX);
             Host.ClearRecord();
             float length = AudioController.PlaySound("hp-1");
             AudioController.PlaySound("gm-1", StreamGroup.VOICE, 1f, true);

@@ -102,6 +102,7 @@ namespace Tests
             Assert.Equal("2", stage.tblin.text);
 
             Host.DragWorld(new Vector3(-3, 0), new Vector3(3, 0));
+            Host.Frame();
             Assert.Equal("1", stage.tblin.text);
             Assert.Null(GameObject.FindWithTag("blin"));
             Assert.False(stage.btnnext.activeSelf);

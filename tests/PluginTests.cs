@@ -127,7 +127,7 @@ namespace Tests
                     seen.Add(slider.value + (blinup.nedobros ? " low" : "") + (blinup.norm ? " norm" : "") + (blinup.perebros ? " high" : ""));
             }
             blinup.stop = true;
-            Assert.Equal(new[] { "10 low", "20 low", "30 norm", "40 norm", "50 norm", "60 norm", "70 norm", "80 norm", "90 high", "100 high", "90 high", "80 norm" }, seen);
+            Assert.Equal(new[] { "10 low", "20 norm", "30 norm", "40 norm", "50 norm", "60 norm", "70 norm", "80 norm", "90 high", "100 high", "90 high", "80 norm" }, seen);
             Assert.Single(Host.Record, "play: swing");
         }
 

@@ -88,9 +88,11 @@ namespace Tests
             Host.RegisterScene("backScene2", () => { });
             SceneLoader.SwitchToScene("backScene2");
             Host.PressKey(KeyCode.Escape);
-            KeyListener.OnKeyPressed -= listener;
-            Game.Settle();
             Assert.Empty(pressed);
+            Game.Settle();
+            Host.PressKey(KeyCode.Escape);
+            KeyListener.OnKeyPressed -= listener;
+            Assert.Equal(new[] { KeyCode.Escape }, pressed);
         }
     }
 }

@@ -20,6 +20,7 @@ namespace OBTAVEL
             {
                 this.backToSceneName = backToSceneName;
                 targetValue = password;
+                this.OnSuccses += OnSuccses;
                 this.destroyWindowOnSuccses = destroyWindowOnSuccses;
 
                 Image image = baseObject.AddComponent<Image>();

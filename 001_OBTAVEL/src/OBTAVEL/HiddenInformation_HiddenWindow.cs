@@ -29,7 +29,7 @@ namespace OBTAVEL
                 public MediationView(AdType type, RectTransform parent)
                 {
                     this.type = type;
-                    container = AddObject("Ads" + type.ToString(), parent, out transform, new Vector4(0, 1, 1, 1));
+                    container = AddObject("Ads" + type.ToString(), parent, out transform, new Vector4(0, 1, 1, 1), Rect.zero);
                 }
                 public float CreateView(float position, IAdStatus[] status)
                 {

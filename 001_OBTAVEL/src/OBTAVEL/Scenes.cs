@@ -15,6 +15,7 @@ namespace OBTAVEL
 		public const string plita = "plita";
 		public const string duhovka = "duhovka";
 		public const string Ekler = "Ekler";
+		public const string EklerDecoration = "EklerDecoration";
 		public const string Biscuit = "Biscuit";
 		public const string BiscuitDecoration = "BiscuitDecoration";
 		public const string IceCream = "IceCream";

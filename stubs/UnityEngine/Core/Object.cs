@@ -131,6 +131,7 @@ namespace UnityEngine
             return go;
         }
 
+        static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
         static readonly Assembly engineAssembly = typeof(Object).Assembly;
 
         static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
@@ -160,6 +161,14 @@ namespace UnityEngine
             {
                 var copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (object item in list) copy.Add(Remap(item, map));
+                return copy;
+            }
+            // A serializable class is saved by value with its owner, so each copy gets its own.
+            if (value != null && value.GetType().IsClass && value.GetType().IsSerializable && !(value is string) && !(value is Delegate))
+            {
+                object copy = memberwiseClone.Invoke(value, null);
+                foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    f.SetValue(copy, Remap(f.GetValue(value), map));
                 return copy;
             }
             return value;

@@ -79,6 +79,7 @@ namespace UnityEngine
         public void SetAsFirstSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(0, this); } }
         public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
         public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
+        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
         public Transform Find(string n)
         {

@@ -399,7 +399,9 @@ namespace OBTAVEL.ADS.Core
         {
             if(check_intervals_loop == null)
             {
-                check_intervals_loop = DelayedCallHandler.InvokeRepeating(this, HandleIntervals, update_stack_interval);
+                // Not bound to the scene, like the first update in OnEnable: a loop stopped by a scene
+                // switch would keep its handle, and polling would never start again.
+                check_intervals_loop = DelayedCallHandler.InvokeRepeating(this, HandleIntervals, update_stack_interval, false, true);
             }
         }
 

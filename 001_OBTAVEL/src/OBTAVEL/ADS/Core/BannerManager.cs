@@ -396,7 +396,9 @@ namespace OBTAVEL.ADS.Core
 				var time = last_shown_timestamp - Time.time + minimum_visible_time;
 				if (time > 0)
 				{
-					update_visible_delayed = DelayedCallHandler.Invoke(this, UpdateVisible, time);
+					// Not bound to the scene: a call stopped by a scene switch would keep its handle
+					// and block every later one.
+					update_visible_delayed = DelayedCallHandler.Invoke(this, UpdateVisible, time, false, true);
 				}
 				else
 				{

@@ -1,0 +1,223 @@
+// J32 purchases (through the store stand-in AppStore), J33 analytics, J34 the hidden information window.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using OBTAVEL;
+using OBTAVEL.ADS;
+using OBTAVEL.AnalyticsLog;
+using OBTAVEL.IAP;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityHost;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    public class BillingTests
+    {
+        static void BootLoaded()
+        {
+            Game.Boot();
+            Assert.True(Host.StepUntil(() => AdsInterop.manager.IsAdLoaded(AdType.Small) && AdsInterop.manager.IsAdLoaded(AdType.Interstitial), 30f));
+        }
+
+        static Button ButtonLabelled(string label)
+        {
+            return Object.FindObjectsOfType<Button>().First(b => b.GetComponentInChildren<Text>().text == label);
+        }
+
+        // The scene's part: a UI object with HiddenInformation; then eight taps on it.
+        static InputField OpenAccessWindow()
+        {
+            GameObject hidden = null;
+            Game.SwitchTo(Scenes.level1, () => hidden = new GameObject("Info", typeof(Image), typeof(HiddenInformation)));
+            for (int i = 0; i < 7; i++) Host.Click(hidden);
+            Assert.Null(Object.FindObjectOfType<InputField>());
+            Host.Click(hidden);
+            Host.Step(0.6f);
+            return Object.FindObjectOfType<InputField>();
+        }
+
+        [Fact]
+        public void J32_TheBuyButtonAsksTheStoreAndOnlyAPaidAnswerTurnsAdsOff()
+        {
+            BootLoaded();
+            GameObject buy = null;
+            Game.SwitchTo(Scenes.PurchaseMeNew, () => buy = new GameObject("Buy", typeof(Image), typeof(Button), typeof(BuyScript)));
+            int failed = 0;
+            Action fail = () => failed++;
+            BillingManagerBase.OnPurchaseFailure += fail;
+            try
+            {
+                Host.ClearRecord();
+                Host.Click(buy);
+                Host.Step(0.1f);
+                Assert.Contains("log: Store: buying sku_admob", Host.Record);
+                Assert.Equal(1, failed);
+                Assert.False(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
+                Assert.True(buy.activeSelf);
+
+                AppStore.paid = true;
+                Host.Click(buy);
+                Host.Step(0.1f);
+                Assert.True(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
+                Assert.False(buy.activeSelf);
+                Assert.False(AdsInterop.manager.IsAdLoaded(AdType.Small));
+                Assert.False(AdsInterop.ShowInterstitialAd());
+            }
+            finally
+            {
+                BillingManagerBase.OnPurchaseFailure -= fail;
+                AppStore.paid = false;
+                BillingManager.RestoreProducts();
+                Host.Step(0.1f);
+            }
+            Assert.False(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
+        }
+
+        [Fact]
+        public void ARestoreGrantsWhatTheStoreHoldsPaidAndARefundCancelsItAndBringsAdsBack()
+        {
+            Game.Boot();
+            var ads = new List<bool>();
+            var restored = new List<bool>();
+            int cancelled = 0;
+            Action<bool> onAds = ads.Add, onRestored = restored.Add;
+            PurchaseCallback onCancel = prop => cancelled++;
+            ManagerGoogle.OnAdsEnabled += onAds;
+            BillingManagerBase.OnResultProductsRestore += onRestored;
+            BillingManagerBase.OnPurchaseCanceled += onCancel;
+            try
+            {
+                // Nothing paid: the store's cancel for a product never bought is ignored.
+                BillingManager.RestoreProducts();
+                Host.Step(0.1f);
+                Assert.Equal(new[] { true }, restored);
+                Assert.Empty(ads);
+                Assert.Equal(0, cancelled);
+
+                AppStore.paid = true;
+                BillingManager.RestoreProducts();
+                Host.Step(0.1f);
+                Assert.True(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
+                Assert.Equal(new[] { false }, ads);
+
+                // Refunded: the store no longer holds it paid.
+                AppStore.paid = false;
+                BillingManager.RestoreProducts();
+                Host.Step(0.1f);
+                Assert.False(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
+                Assert.Equal(new[] { false, true }, ads);
+                Assert.Equal(1, cancelled);
+            }
+            finally
+            {
+                AppStore.paid = false;
+                ManagerGoogle.OnAdsEnabled -= onAds;
+                BillingManagerBase.OnResultProductsRestore -= onRestored;
+                BillingManagerBase.OnPurchaseCanceled -= onCancel;
+            }
+        }
+
+        [Fact]
+        public void J33_ASceneChangeAndAnAdEventReachEveryListenerAndGoogleAnalytics()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var collector = new HttpListener();
+            collector.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            collector.Start();
+            var hits = new List<System.Collections.Specialized.NameValueCollection>();
+            Task.Run(async () =>
+            {
+                while (collector.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = await collector.GetContextAsync(); } catch { return; }
+                    if (context.Request.Url.AbsolutePath == "/collect") lock (hits) hits.Add(context.Request.QueryString);
+                    context.Response.Close();
+                }
+            });
+            Host.MapHost("www.google-analytics.com", "http://127.0.0.1:" + port);
+            try
+            {
+                BootLoaded();
+                var listeners = ((Delegate)typeof(AnalyticsManager).GetField("OnLogEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                    .GetValue(null)).GetInvocationList().Select(d => d.Method.DeclaringType).ToArray();
+                Assert.Contains(typeof(AnalyticsUnityLog), listeners);
+                Assert.Contains(typeof(GoogleAnalytics), listeners);
+                Assert.Contains(typeof(AnalyticsFirebase), listeners);
+
+                Host.ClearRecord();
+                Game.SwitchTo(Scenes.level2, () => { });
+                Assert.True(ManagerGoogle.ShowInterstitial(false, true));
+                Assert.True(Host.StepUntil(() => !AdsInterop.interstitial_shown, 5f));
+                Host.Step(0.2f);
+                Assert.Contains("analytics: LogScreen", Host.Record);
+                Assert.Contains("analytics: OBTAVEL_AdEvent", Host.Record);
+                lock (hits)
+                {
+                    Assert.Contains(hits, q => q["t"] == "appview" && q["cd"].EndsWith("_" + Scenes.level2));
+                    Assert.Contains(hits, q => q["t"] == "event" && q["ec"] == "OBTAVEL_AdEvent" && q["ea"].Contains("action:Shown"));
+                }
+            }
+            finally
+            {
+                collector.Stop();
+            }
+        }
+
+        [Fact]
+        public void J34_EightTapsAndThePinOpenTheDebugWindowWhoseTogglesSwitchAProviderAndAProduct()
+        {
+            BootLoaded();
+            InputField pin = OpenAccessWindow();
+            pin.text = "1606";
+            Host.Click(ButtonLabelled("Enter").gameObject);
+            Host.Step(0.5f);
+            Assert.Null(Object.FindObjectOfType<InputField>());
+
+            // The banner providers are listed first; a tap on a row switches that provider's ignore mode.
+            var status = AdsInterop.manager.GetStatus(AdType.Small)[0];
+            PointerClickHandler row = Object.FindObjectsOfType<PointerClickHandler>().First(r => r.gameObject.activeInHierarchy);
+            Assert.Contains(status.GetIdentifier(), row.GetComponentInChildren<Text>().text);
+            var before = status.status;
+            Host.Click(row.gameObject);
+            Assert.NotEqual(before, status.status);
+            Host.Click(row.gameObject);
+
+            Toggle product = Object.FindObjectsOfType<Toggle>().First(t => t.GetComponentInChildren<Text>().text == Products.SKU_ADMOB);
+            Host.Click(product.gameObject);
+            Host.Frame();
+            Assert.True(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
+            Host.Click(product.gameObject);
+            Host.Frame();
+            Assert.False(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
+
+            Host.Click(ButtonLabelled("Close").gameObject);
+            Assert.True(Host.StepUntil(() => OBTAVEL.SceneManagement.SceneLoaderBase.GetCurrentSceneName() == Scenes.level1 && !OBTAVEL.SceneManagement.SceneLoaderBase.IsLoadingLevel(), 10f));
+        }
+
+        [Fact]
+        public void AWrongPinKeepsTheWindowShutAndCancelGoesBack()
+        {
+            BootLoaded();
+            InputField pin = OpenAccessWindow();
+            pin.text = "1234";
+            Host.Click(ButtonLabelled("Enter").gameObject);
+            Host.Step(0.5f);
+            Assert.NotNull(Object.FindObjectOfType<InputField>());
+            Assert.Null(GameObject.Find("HiddenInfo"));
+
+            Host.Click(ButtonLabelled("Cancel").gameObject);
+            Assert.True(Host.StepUntil(() => OBTAVEL.SceneManagement.SceneLoaderBase.GetCurrentSceneName() == Scenes.level1 && !OBTAVEL.SceneManagement.SceneLoaderBase.IsLoadingLevel(), 10f));
+            Assert.Null(Object.FindObjectOfType<InputField>());
+        }
+    }
+}
