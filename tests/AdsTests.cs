@@ -125,7 +125,7 @@ namespace Tests
             Assert.True(Host.StepUntil(() => !SceneLoaderBase.IsLoadingLevel(), 5f));
             AdsInterop.OnInterstitialShown -= shown;
             AdsInterop.OnInterstitialClosed -= closed;
-            Assert.Equal(new[] { "shown", "closed", "screen" }, events.OrderBy(e => e));
+            Assert.Equal(new[] { "closed", "screen", "shown" }, events.OrderBy(e => e));
             Game.Settle();
         }
 

@@ -25,6 +25,12 @@ namespace Tests
             Assert.True(Host.StepUntil(() => AdsInterop.manager.IsAdLoaded(AdType.Small) && AdsInterop.manager.IsAdLoaded(AdType.Interstitial), 30f));
         }
 
+        // Ads switched back on load again a moment later; the next test finds them loaded.
+        static void AdsBack()
+        {
+            Assert.True(Host.StepUntil(() => AdsInterop.manager.IsAdLoaded(AdType.Small) && AdsInterop.manager.IsAdLoaded(AdType.Interstitial), 10f));
+        }
+
         static Button ButtonLabelled(string label)
         {
             return Object.FindObjectsOfType<Button>().First(b => b.GetComponentInChildren<Text>().text == label);
@@ -77,6 +83,7 @@ namespace Tests
                 Host.Step(0.1f);
             }
             Assert.False(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
+            AdsBack();
         }
 
         [Fact]
@@ -113,6 +120,7 @@ namespace Tests
                 Assert.False(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
                 Assert.Equal(new[] { false, true }, ads);
                 Assert.Equal(1, cancelled);
+                AdsBack();
             }
             finally
             {
@@ -156,7 +164,7 @@ namespace Tests
 
                 Host.ClearRecord();
                 Game.SwitchTo(Scenes.level2, () => { });
-                Assert.True(ManagerGoogle.ShowInterstitial(false, true));
+                Assert.True(AdsInterop.ShowInterstitialAd());
                 Assert.True(Host.StepUntil(() => !AdsInterop.interstitial_shown, 5f));
                 Host.Step(0.2f);
                 Assert.Contains("analytics: LogScreen", Host.Record);
@@ -182,6 +190,7 @@ namespace Tests
             Host.Click(ButtonLabelled("Enter").gameObject);
             Host.Step(0.5f);
             Assert.Null(Object.FindObjectOfType<InputField>());
+            Assert.NotNull(GameObject.Find("HiddenInfo"));
 
             // The banner providers are listed first; a tap on a row switches that provider's ignore mode.
             var status = AdsInterop.manager.GetStatus(AdType.Small)[0];
@@ -194,11 +203,10 @@ namespace Tests
 
             Toggle product = Object.FindObjectsOfType<Toggle>().First(t => t.GetComponentInChildren<Text>().text == Products.SKU_ADMOB);
             Host.Click(product.gameObject);
-            Host.Frame();
             Assert.True(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
             Host.Click(product.gameObject);
-            Host.Frame();
             Assert.False(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
+            AdsBack();
 
             Host.Click(ButtonLabelled("Close").gameObject);
             Assert.True(Host.StepUntil(() => OBTAVEL.SceneManagement.SceneLoaderBase.GetCurrentSceneName() == Scenes.level1 && !OBTAVEL.SceneManagement.SceneLoaderBase.IsLoadingLevel(), 10f));
@@ -218,6 +226,8 @@ namespace Tests
             Host.Click(ButtonLabelled("Cancel").gameObject);
             Assert.True(Host.StepUntil(() => OBTAVEL.SceneManagement.SceneLoaderBase.GetCurrentSceneName() == Scenes.level1 && !OBTAVEL.SceneManagement.SceneLoaderBase.IsLoadingLevel(), 10f));
             Assert.Null(Object.FindObjectOfType<InputField>());
+            // Cancel leaves the banner forced hidden (ShowAccessWindow's OverrideSettings(false)); handed back for the next tests.
+            ManagerGoogle.small_banner_lifecycle.OverrideSettings(null);
         }
     }
 }

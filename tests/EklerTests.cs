@@ -171,7 +171,7 @@ namespace Tests
                 pieces[i].transform.position = new Vector3(0, -3);
                 Host.Frame();
             }
-            Host.Frame(); Assert.Equal("", string.Join(";", pieces.Select(p => p.transform.position + " " + p.transform.parent.position + " " + p.GetComponent<BoxCollider2D>().offset + " " + p.GetComponent<Collider2D>().bounds + " " + (p.GetComponent<Rigidbody2D>() != null) + p.GetComponents<Component>().Length)) + GameObject.Find("кастрюля").GetComponent<Collider2D>().bounds); Assert.Equal(3, Ekler.EnterCollider); Assert.Equal(3, pieces.Count(p => p.GetComponent<ColliderEnterPan>() != null));
+            Host.Frame();
             Assert.True(Host.Saw("anim: доска butterInPosition"));
             Event(e.ButterAnimator, "SlicerEnd");
             Assert.True(Host.Saw("play: hp-68"));

@@ -12,7 +12,6 @@ namespace Tests
 {
     public class OldJamTests
     {
-        static OldJamTests() { Host.Echo += l => System.IO.File.AppendAllText("/tmp/oldjam/rec-" + Environment.ProcessId + ".txt", l + "\n"); }
         static GameObject Obj(string name, float x, float y, Transform parent = null, params Type[] components)
         {
             var go = new GameObject(name, components);
@@ -22,6 +21,8 @@ namespace Tests
         }
 
         static bool Scene(string name) { return SceneLoaderBase.GetCurrentSceneName() == name && !SceneLoaderBase.IsLoadingLevel(); }
+
+        static void Tap(GameObject go) { Host.TapWorld(go.transform.position); }
 
         static void Wait(Func<bool> condition, float seconds = 30f) { Assert.True(Host.StepUntil(condition, seconds)); }
 
@@ -66,18 +67,18 @@ namespace Tests
             return jam.Dish.GetComponentsInChildren<Transform>().Where(t => t.tag == tag).Select(t => t.gameObject).ToArray();
         }
 
-        // Taps one fruit where it shows (not under junk or the cockroach); false if none shows.
-        static bool TapAFruit(Jam jam)
+        // Taps one item of the tag where it shows (not under another item or the cockroach); false if none shows.
+        static bool TapOne(Jam jam, string tag)
         {
-            foreach (GameObject fruit in OnDish(jam, "fruit"))
+            foreach (GameObject item in OnDish(jam, tag))
             {
-                Bounds b = fruit.GetComponent<CircleCollider2D>().bounds;
+                Bounds b = item.GetComponent<CircleCollider2D>().bounds;
                 for (float dx = -0.8f; dx <= 0.8f; dx += 0.4f)
                     for (float dy = -0.8f; dy <= 0.8f; dy += 0.4f)
                     {
                         Vector3 p = b.center + new Vector3(b.extents.x * dx, b.extents.y * dy);
                         Collider2D top = Physics2D.OverlapPoint(p);
-                        if (top != null && top.tag == "fruit")
+                        if (top != null && top.tag == tag)
                         {
                             Host.TapWorld(p);
                             Host.Step(0.5f);
@@ -98,20 +99,22 @@ namespace Tests
             Assert.True(Host.Saw("play: hp-125"));
             for (int pour = 0; pour < 10 && !Scene(Scenes.JamStove); pour++)
             {
-                Host.TapWorld(jam.basket.transform.position);
+                Tap(jam.basket);
                 Host.Step(3f);                                  // the basket tips, the items drop and land, the camera zooms in
                 if (pour == 0)
                 {
                     Assert.True(Host.Saw("play: Fruit_fall") && Host.Saw("play: hp-128"));
                     Assert.Equal(11, OnDish(jam, "fruit").Length + OnDish(jam, "other").Length);   // the eleventh is already on its way when Update stops the pour at ten
                 }
-                while (OnDish(jam, "fruit").Length > 0)
-                    if (!TapAFruit(jam)) { GameObject roach = jam.Tarakan; Host.TapWorld(roach.transform.position); Host.Frame(); }
+                for (int taps = 0; OnDish(jam, "fruit").Length > 0; taps++)
+                {
+                    Assert.True(taps < 30);
+                    if (!TapOne(jam, "fruit")) Tap(jam.Tarakan);   // the cockroach runs over the last fruit
+                }
                 Host.Step(1.2f);                                // the camera zooms back out
-                Host.TapWorld(jam.Bin.transform.position);
+                Tap(jam.Bin);
                 Wait(() => Jam.Action == Jam.Actions.Basket || Scene(Scenes.JamStove));
                 Assert.Empty(OnDish(jam, "other"));
-                Wait(() => Host.Saw("play: hp-140") || jam == null || jam.IsEnd, 2f);
             }
             Wait(() => Scene(Scenes.JamStove));
             Assert.True(Host.Saw("play: hp-141"));
@@ -120,86 +123,26 @@ namespace Tests
             Object.Destroy(kept);
             Host.Frame();
         }
-        // ---------- J17 jars ----------
-        static JamInBank inBank;
-        static GameObject spoon;
-        static GameObject[] jars, caps;
 
-        // Four jars in a row, a cap above each (all caps are named alike), the spoon with its sprites, and
-        // the jar the stove scene kept.
-        static void JarsScene()
+        [Fact]
+        public void ThePourWaitsForTheSortingJunkOnlyAnswersAndTheBinTakesNoFruit()
         {
-            Game.Camera();
-            GameObject carried = new GameObject("банка") { tag = "bank" };
-            Object.DontDestroyOnLoad(carried);
-            jars = new GameObject[4];
-            caps = new GameObject[4];
-            for (int i = 0; i < 4; i++)
-            {
-                jars[i] = Obj(i == 0 ? "банка" : "банка (" + i + ")", -4.5f + 3 * i, -2f, null, typeof(BoxCollider2D), typeof(Animator));
-                caps[i] = Obj("крышка", -4.5f + 3 * i, 2f, null, typeof(BoxCollider2D), typeof(Animator));
-            }
-            spoon = Obj("spoon", 0, 3.5f, null, typeof(Animator), typeof(EventSoundController));
-            Obj("water (2)", 0, 0, spoon.transform, typeof(SpriteRenderer));
-            Obj("handle", 0, 0, spoon.transform, typeof(SpriteRenderer));
-            inBank = new GameObject("JamInBank").AddComponent<JamInBank>();
-            inBank.spoonAnimator = spoon.GetComponent<Animator>();
-            inBank.Bank.AddRange(jars);
-        }
-
-        static void ToJars()
-        {
+            UnityEngine.Random.InitState(3);
+            Jam jam = BuildJam();
+            Vector3 dishAt = jam.Dish.transform.position;
+            Tap(jam.basket);
+            Host.Step(3f);
             Host.ClearRecord();
-            Host.RegisterScene(Scenes.Eating, () => Game.Camera());
-            Game.SwitchTo(Scenes.JamInBank, JarsScene);
-            Assert.Null(GameObject.FindWithTag("bank"));
-        }
-
-        static void Fill(int jar, string clip)
-        {
-            Tap(jars[jar]);
-            Assert.True(Host.Saw("anim: spoon " + clip));
-            spoon.SendMessage("JamInBankSize");                 // the spoon clip's events
-            Assert.True(Host.Saw("anim: " + jars[jar].name + " jamSize"));
-            spoon.SendMessage("JamInBankSizeEnd");
-        }
-
-        [Fact]
-        public void J17_FourJarsFilledAndCappedLetEatingFollowWithJam()
-        {
-            ToJars();
-            Assert.True(Host.Saw("play: hp-156"));
-            for (int i = 0; i < 4; i++)
-                Fill(i, i == 0 ? "spoonJam" : "spoonJam" + i);
-            Assert.True(Host.Saw("play: hp-157") && Host.Saw("play: hp-158"));
-            Assert.Equal(new[] { 0, 0 }, spoon.GetComponentsInChildren<SpriteRenderer>().Select(r => r.sortingOrder));
-            foreach (GameObject cap in caps)
-            {
-                Tap(cap);
-                Assert.False(cap.GetComponent<BoxCollider2D>().enabled);
-            }
-            Assert.True(Host.Saw("anim: крышка upBank") && Host.Saw("play: hp-149"));
-            Wait(() => Scene(Scenes.Eating));
-            Assert.True(EatingController.jam && Host.Saw("play: hp-162"));
-            EatingController.jam = false;
-        }
-
-        [Fact]
-        public void JarTapsWaitForTheSpoonAndCapsForFourFullJars()
-        {
-            ToJars();
-            Tap(jars[1]);
-            Tap(jars[2]);                                       // the spoon is still filling jar 1
-            Assert.False(Host.Saw("anim: spoon spoonJam2"));
-            spoon.SendMessage("JamInBankSize");
-            spoon.SendMessage("JamInBankSizeEnd");
-            Tap(caps[0]);                                       // three jars are still empty
-            Assert.False(Host.Saw("anim: крышка upBank"));
-            Assert.True(caps[0].GetComponent<BoxCollider2D>().enabled);
-            Tap(jars[1]);                                       // a full jar is not filled again
-            Assert.Single(Host.Record, l => l == "anim: spoon spoonJam1");
-            Tap(jars[2]);
-            Assert.True(Host.Saw("anim: spoon spoonJam2"));
+            Tap(jam.basket);      // the dish is not sorted yet
+            Tap(jam.Bin);         // fruit is still on the dish
+            Host.Step(2.5f);
+            Assert.False(Host.Saw("play: Fruit_fall"));
+            Assert.Equal(11, OnDish(jam, "fruit").Length + OnDish(jam, "other").Length);
+            Assert.Equal(dishAt, jam.Dish.transform.position);
+            int junk = OnDish(jam, "other").Length;
+            Assert.True(TapOne(jam, "other"));
+            Assert.Contains(Host.Record, l => l.StartsWith("play: hp-13") && "3456".Contains(l[l.Length - 1]));
+            Assert.Equal(junk, OnDish(jam, "other").Length);
             Game.SwitchTo("elsewhere", () => Game.Camera());
         }
 
@@ -207,14 +150,12 @@ namespace Tests
         static JamStove stove;
         static GameObject bank, sugarSpoon, jug, glass;
 
-        static void Tap(GameObject go) { Host.TapWorld(go.transform.position); }
-
         // The scene, with the jar the Jam scene kept (three fruit in it). No gravity here: the colander's and
         // the bowl's colliders reach up to where the tipped jar and the tipped colander carry the fruit.
         static void StoveScene()
         {
             Game.Camera();
-            GameObject Animated(string name, float x, float y) { GameObject a = Obj(name, x, y, null, typeof(Animator), typeof(BoxCollider2D), typeof(EventSoundController)); return a; }
+            GameObject Animated(string name, float x, float y) { return Obj(name, x, y, null, typeof(Animator), typeof(BoxCollider2D), typeof(EventSoundController)); }
             GameObject water = Obj("water", 3f, 2f, null, typeof(AudioSource), typeof(ParticleSystem));
             water.SetActive(false);
             GameObject colander = Obj("дуршлаг", 2.426f, -0.258f, null, typeof(BoxCollider2D));
@@ -329,6 +270,89 @@ namespace Tests
             Assert.All(JamStove.FruitList, f => Assert.True(f == null));
             Wait(() => Scene(Scenes.JamInBank), 20f);
             Assert.True(Host.Saw("play: Clock") && Host.Saw("play: hp-155"));
+        }
+
+        // ---------- J17 jars ----------
+        static JamInBank inBank;
+        static GameObject spoon;
+        static GameObject[] jars, caps;
+
+        // Four jars in a row, a cap above each (all caps are named alike), the spoon with its sprites, and
+        // the jar the stove scene kept.
+        static void JarsScene()
+        {
+            Game.Camera();
+            GameObject carried = new GameObject("банка") { tag = "bank" };
+            Object.DontDestroyOnLoad(carried);
+            jars = new GameObject[4];
+            caps = new GameObject[4];
+            for (int i = 0; i < 4; i++)
+            {
+                jars[i] = Obj(i == 0 ? "банка" : "банка (" + i + ")", -4.5f + 3 * i, -2f, null, typeof(BoxCollider2D), typeof(Animator));
+                caps[i] = Obj("крышка", -4.5f + 3 * i, 2f, null, typeof(BoxCollider2D), typeof(Animator));
+            }
+            spoon = Obj("spoon", 0, 3.5f, null, typeof(Animator), typeof(EventSoundController));
+            Obj("water (2)", 0, 0, spoon.transform, typeof(SpriteRenderer));
+            Obj("handle", 0, 0, spoon.transform, typeof(SpriteRenderer));
+            inBank = new GameObject("JamInBank").AddComponent<JamInBank>();
+            inBank.spoonAnimator = spoon.GetComponent<Animator>();
+            inBank.Bank.AddRange(jars);
+        }
+
+        static void ToJars()
+        {
+            Host.ClearRecord();
+            Host.RegisterScene(Scenes.Eating, () => Game.Camera());
+            Game.SwitchTo(Scenes.JamInBank, JarsScene);
+            Assert.Null(GameObject.FindWithTag("bank"));
+        }
+
+        static void Fill(int jar, string clip)
+        {
+            Tap(jars[jar]);
+            Assert.True(Host.Saw("anim: spoon " + clip));
+            spoon.SendMessage("JamInBankSize");                 // the spoon clip's events
+            Assert.True(Host.Saw("anim: " + jars[jar].name + " jamSize"));
+            spoon.SendMessage("JamInBankSizeEnd");
+        }
+
+        [Fact]
+        public void J17_FourJarsFilledAndCappedLetEatingFollowWithJam()
+        {
+            ToJars();
+            Assert.True(Host.Saw("play: hp-156"));
+            for (int i = 0; i < 4; i++)
+                Fill(i, i == 0 ? "spoonJam" : "spoonJam" + i);
+            Assert.True(Host.Saw("play: hp-157") && Host.Saw("play: hp-158"));
+            Assert.Equal(new[] { 0, 0 }, spoon.GetComponentsInChildren<SpriteRenderer>().Select(r => r.sortingOrder));
+            foreach (GameObject cap in caps)
+            {
+                Tap(cap);
+                Assert.False(cap.GetComponent<BoxCollider2D>().enabled);
+            }
+            Assert.True(Host.Saw("anim: крышка upBank") && Host.Saw("play: hp-149"));
+            Wait(() => Scene(Scenes.Eating));
+            Assert.True(EatingController.jam && Host.Saw("play: hp-162"));
+            EatingController.jam = false;
+        }
+
+        [Fact]
+        public void JarTapsWaitForTheSpoonAndCapsForFourFullJars()
+        {
+            ToJars();
+            Tap(jars[1]);
+            Tap(jars[2]);                                       // the spoon is still filling jar 1
+            Assert.False(Host.Saw("anim: spoon spoonJam2"));
+            spoon.SendMessage("JamInBankSize");
+            spoon.SendMessage("JamInBankSizeEnd");
+            Tap(caps[0]);                                       // three jars are still empty
+            Assert.False(Host.Saw("anim: крышка upBank"));
+            Assert.True(caps[0].GetComponent<BoxCollider2D>().enabled);
+            Tap(jars[1]);                                       // a full jar is not filled again
+            Assert.Single(Host.Record, l => l == "anim: spoon spoonJam1");
+            Tap(jars[2]);
+            Assert.True(Host.Saw("anim: spoon spoonJam2"));
+            Game.SwitchTo("elsewhere", () => Game.Camera());
         }
     }
 }

@@ -75,7 +75,7 @@ namespace Tests
             Host.ClearRecord();
             Host.Click(back);
             Assert.True(Host.Saw("log: QUIET"));
-            Assert.True(Host.QuitRequested);
+            Assert.True(Host.Saw("scene: quit"));
         }
 
         [Fact]

@@ -39,7 +39,7 @@ public static class SpriteSlicer2D
 	// A copy of the sprite whose only collider is a box from min to max (world).
 	static void Piece(GameObject sprite, Vector3 min, Vector3 max)
 	{
-		GameObject piece = Object.Instantiate(sprite, sprite.transform.parent, true);
+		GameObject piece = Object.Instantiate(sprite, sprite.transform.position, sprite.transform.rotation, sprite.transform.parent);
 		piece.name = sprite.name;
 		foreach (Collider2D old in piece.GetComponents<Collider2D>())
 			Object.DestroyImmediate(old);

@@ -94,6 +94,12 @@ namespace UnityEngine
             foreach (var pair in map) if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
             clone.name = source.name + "(Clone)";
             Transform t = clone.transform;
+            if (parent == null || worldSpace)
+            {
+                t.localPosition = source.transform.position;
+                t.localRotation = source.transform.rotation;
+                t.localScale = source.transform.lossyScale;
+            }
             if (parent != null) t.SetParent(parent, worldSpace);
             if (position.HasValue) t.position = position.Value;
             if (rotation.HasValue) t.rotation = rotation.Value;

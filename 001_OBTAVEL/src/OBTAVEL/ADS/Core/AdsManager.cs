@@ -123,6 +123,8 @@ namespace OBTAVEL.ADS.Core
             }
             else
             {
+                // Hidden first, so a banner loaded later (on a new position) is not put back up.
+                if (banner_manager != null) banner_manager.Hide();
                 if (banner_manager != null) banner_manager.OnDisable();
                 if (interstitial_manager != null) interstitial_manager.OnDisable();
             }
@@ -376,6 +378,8 @@ namespace OBTAVEL.ADS.Core
 
         public bool ShowAd(AdType type)
         {
+            // While ads are off only rewarded video, which the player asks for, is shown.
+            if (!enabled && type != AdType.Rewarded) return false;
             AdManagerBase manager = GetManager(type);
             if(manager != null)
             {
