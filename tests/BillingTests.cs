@@ -52,6 +52,7 @@ namespace Tests
         public void J32_TheBuyButtonAsksTheStoreAndOnlyAPaidAnswerTurnsAdsOff()
         {
             BootLoaded();
+            PlayerPrefs.SetInt("FullVersion", 0);
             GameObject buy = null;
             Game.SwitchTo(Scenes.PurchaseMeNew, () => buy = new GameObject("Buy", typeof(Image), typeof(Button), typeof(BuyScript)));
             int failed = 0;

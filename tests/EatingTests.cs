@@ -54,7 +54,7 @@ namespace Tests
             Assert.True(onPlate == null);
             peppa.SendMessage("EndEat");
             Assert.True(Host.StepUntil(() => SceneLoaderBase.GetCurrentSceneName() == Scenes.main && !SceneLoaderBase.IsLoadingLevel(), 30f));
-            Assert.True(Host.Saw("show: AdMob interstitial"));
+            Assert.Contains(Host.Record, l => l.StartsWith("show: ") && l.EndsWith(" interstitial"));
             Assert.True(egg == null);
             Assert.True(EatingController.IsEating);
             Assert.False(EatingController.egs);

@@ -29,6 +29,7 @@ namespace Tests
         {
             Time.timeScale = 1f;
             Host.MouseUp();
+            AudioController.Release(StreamGroup.FX);
             Host.StepUntil(() => !SceneLoaderBase.IsLoadingLevel(), 30f);
         }
 
