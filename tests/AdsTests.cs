@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading.Tasks;
 using OBTAVEL;
 using OBTAVEL.ADS;
 using OBTAVEL.ADS.Core;
@@ -37,31 +35,14 @@ namespace Tests
         // A stand-in rules server on this machine: answers the signed request only.
         static HttpListener RulesServer(List<string> asked)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var server = new HttpListener();
-            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            server.Start();
             string hash = System.Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("wtf0MEDIATION_HASH_SALT"))).ToLowerInvariant();
-            Task.Run(async () =>
+            return Game.LocalServer("promo.example", request =>
             {
-                while (server.IsListening)
-                {
-                    HttpListenerContext context;
-                    try { context = await server.GetContextAsync(); } catch { return; }
-                    lock (asked) asked.Add(context.Request.Url.PathAndQuery);
-                    bool signed = context.Request.Url.AbsolutePath == "/Scr/getmediationrules.php" && context.Request.QueryString["platform"] == "0"
-                        && context.Request.QueryString["bundle"] == "wtf" && context.Request.QueryString["hash"] == hash;
-                    context.Response.StatusCode = signed ? 200 : 403;
-                    byte[] body = Encoding.UTF8.GetBytes(signed ? Rules : "");
-                    context.Response.OutputStream.Write(body, 0, body.Length);
-                    context.Response.Close();
-                }
+                lock (asked) asked.Add(request.Url.PathAndQuery);
+                bool signed = request.Url.AbsolutePath == "/Scr/getmediationrules.php" && request.QueryString["platform"] == "0"
+                    && request.QueryString["bundle"] == "wtf" && request.QueryString["hash"] == hash;
+                return signed ? Rules : null;
             });
-            Host.MapHost("promo.example", "http://127.0.0.1:" + port);
-            return server;
         }
 
         [Fact]

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using OBTAVEL;
 using OBTAVEL.ADS;
 using OBTAVEL.AnalyticsLog;
@@ -135,25 +133,12 @@ namespace Tests
         [Fact]
         public void J33_ASceneChangeAndAnAdEventReachEveryListenerAndGoogleAnalytics()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var collector = new HttpListener();
-            collector.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            collector.Start();
             var hits = new List<System.Collections.Specialized.NameValueCollection>();
-            Task.Run(async () =>
+            HttpListener collector = Game.LocalServer("www.google-analytics.com", request =>
             {
-                while (collector.IsListening)
-                {
-                    HttpListenerContext context;
-                    try { context = await collector.GetContextAsync(); } catch { return; }
-                    if (context.Request.Url.AbsolutePath == "/collect") lock (hits) hits.Add(context.Request.QueryString);
-                    context.Response.Close();
-                }
+                if (request.Url.AbsolutePath == "/collect") lock (hits) hits.Add(request.QueryString);
+                return "";
             });
-            Host.MapHost("www.google-analytics.com", "http://127.0.0.1:" + port);
             try
             {
                 BootLoaded();

@@ -1,5 +1,9 @@
 // Test support: one started game per test run (the engine is global state), and scene switches as the game makes them.
 using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using OBTAVEL;
 using OBTAVEL.SceneManagement;
 using UnityEngine;
@@ -40,6 +44,33 @@ namespace Tests
             Host.RegisterScene(scene, build);
             SceneLoader.SwitchToScene(scene, method);
             Assert.True(Host.StepUntil(() => SceneLoaderBase.GetCurrentSceneName() == scene && !SceneLoaderBase.IsLoadingLevel(), 30f));
+        }
+
+        // A stand-in server on this machine, with the code's host name mapped to it; answer gives the body, or null for 403.
+        public static HttpListener LocalServer(string host, Func<HttpListenerRequest, string> answer)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var server = new HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.Start();
+            Task.Run(async () =>
+            {
+                while (server.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = await server.GetContextAsync(); } catch { return; }
+                    string body = answer(context.Request);
+                    context.Response.StatusCode = body == null ? 403 : 200;
+                    byte[] bytes = Encoding.UTF8.GetBytes(body ?? "");
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+            });
+            Host.MapHost(host, "http://127.0.0.1:" + port);
+            return server;
         }
 
         public static GameObject Camera()

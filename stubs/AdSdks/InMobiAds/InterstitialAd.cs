@@ -1,4 +1,4 @@
-// Plain stand-in of the InMobi InterstitialAd: a load answers on the next frame; a show displays, then dismisses on the next frame.
+// Plain stand-in of the InMobi InterstitialAd (and the base of its RewardedVideoAd): a load answers on the next frame; a show displays, then dismisses on the next frame.
 using System;
 using UnityHost;
 
@@ -17,6 +17,13 @@ namespace InMobiAds.Api
         public event EventHandler<EventArgs> OnUserLeftApplication;
 
         public InterstitialAd(string placementId) { }
+
+        protected virtual string Kind { get { return "interstitial"; } }
+
+        protected virtual void Dismiss()
+        {
+            OnAdDismissed?.Invoke(this, EventArgs.Empty);
+        }
 
         public void LoadAd()
         {
@@ -43,8 +50,8 @@ namespace InMobiAds.Api
             if (!ready) return;
             ready = false;
             OnAdWillDisplay?.Invoke(this, EventArgs.Empty);
-            AdSdkSwitches.Shown(InMobi.Sdk, "interstitial");
-            Host.Later(() => OnAdDismissed?.Invoke(this, EventArgs.Empty));
+            AdSdkSwitches.Shown(InMobi.Sdk, Kind);
+            Host.Later(Dismiss);
         }
     }
 }

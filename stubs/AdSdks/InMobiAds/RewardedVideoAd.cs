@@ -1,55 +1,20 @@
-// Plain stand-in of the InMobi RewardedVideoAd: a load answers on the next frame; a show displays, rewards, then dismisses on the next frame.
+// Plain stand-in of the InMobi RewardedVideoAd: as its InterstitialAd, with the reward raised before the dismiss.
 using System;
-using UnityHost;
 
 namespace InMobiAds.Api
 {
-    public class RewardedVideoAd
+    public class RewardedVideoAd : InterstitialAd
     {
-        private bool ready;
-
-        public event EventHandler<EventArgs> OnAdLoadSucceeded;
-        public event EventHandler<AdLoadFailedEventArgs> OnAdLoadFailed;
-        public event EventHandler<EventArgs> OnAdReceived;
-        public event EventHandler<EventArgs> OnAdWillDisplay;
-        public event EventHandler<EventArgs> OnAdDisplayFailed;
-        public event EventHandler<EventArgs> OnAdDismissed;
-        public event EventHandler<EventArgs> OnUserLeftApplication;
         public event EventHandler<AdRewardActionCompletedEventArgs> OnAdRewardActionCompleted;
 
-        public RewardedVideoAd(string placementId) { }
+        public RewardedVideoAd(string placementId) : base(placementId) { }
 
-        public void LoadAd()
-        {
-            Host.Later(() =>
-            {
-                if (AdSdkSwitches.LoadFails(InMobi.Sdk))
-                {
-                    OnAdLoadFailed?.Invoke(this, InMobi.NoFill());
-                    return;
-                }
-                OnAdReceived?.Invoke(this, EventArgs.Empty);
-                ready = true;
-                OnAdLoadSucceeded?.Invoke(this, EventArgs.Empty);
-            });
-        }
+        protected override string Kind { get { return "rewarded"; } }
 
-        public bool isReady()
+        protected override void Dismiss()
         {
-            return ready;
-        }
-
-        public void Show()
-        {
-            if (!ready) return;
-            ready = false;
-            OnAdWillDisplay?.Invoke(this, EventArgs.Empty);
-            AdSdkSwitches.Shown(InMobi.Sdk, "rewarded");
-            Host.Later(() =>
-            {
-                OnAdRewardActionCompleted?.Invoke(this, new AdRewardActionCompletedEventArgs());
-                OnAdDismissed?.Invoke(this, EventArgs.Empty);
-            });
+            OnAdRewardActionCompleted?.Invoke(this, new AdRewardActionCompletedEventArgs());
+            base.Dismiss();
         }
     }
 }
