@@ -52,8 +52,6 @@ namespace UnityEngine
         Action<AsyncOperation> onCompleted;
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1f : progressValue; } internal set { progressValue = value; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed
         {
             add { if (done) value(this); else onCompleted += value; }

@@ -13,11 +13,8 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        static float levelLoadTime;
 
         internal static void Advance(float dt)
         {
@@ -27,7 +24,6 @@ namespace UnityEngine
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
-        internal static void LevelLoaded() { levelLoadTime = time; }
     }
 
     public enum KeyCode
@@ -49,17 +45,14 @@ namespace UnityEngine
         internal static bool hostButton;
         static bool button, down, up, wentDown, wentUp;
         internal static readonly HashSet<KeyCode> hostKeys = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
         static GameObject mouseTarget;
 
         public static Vector3 mousePosition { get { return pointer; } }
         public static bool GetMouseButton(int b) { return b == 0 && button; }
         public static bool GetMouseButtonDown(int b) { return b == 0 && down; }
         public static bool GetMouseButtonUp(int b) { return b == 0 && up; }
-        public static bool GetKey(KeyCode k) { return keys.Contains(k); }
         public static bool GetKeyDown(KeyCode k) { return keysDown.Contains(k); }
-        public static bool GetKeyUp(KeyCode k) { return keysUp.Contains(k); }
-        public static int touchCount { get { return 0; } }
         public static DeviceOrientation deviceOrientation { get; internal set; } = DeviceOrientation.LandscapeLeft;
 
         internal static void Press(bool pressed)
@@ -74,9 +67,8 @@ namespace UnityEngine
             down = wentDown; up = wentUp;
             button = hostButton || (wentDown && wentUp);
             wentDown = wentUp = false;
-            keysDown.Clear(); keysUp.Clear();
+            keysDown.Clear();
             foreach (KeyCode k in hostKeys) if (!keys.Contains(k)) keysDown.Add(k);
-            foreach (KeyCode k in keys) if (!hostKeys.Contains(k)) keysUp.Add(k);
             keys.Clear(); keys.UnionWith(hostKeys);
         }
 
@@ -108,7 +100,6 @@ namespace UnityEngine
     public sealed class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
@@ -155,7 +146,6 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return Dir("streaming"); } }
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static int targetFrameRate { get; set; } = -1;
 
         static string Dir(string name)
         {
@@ -173,25 +163,15 @@ namespace UnityEngine
         }
     }
 
-    public static class SystemInfo
-    {
-        public static string deviceUniqueIdentifier { get { return "standin-device-0001"; } }
-        public static string deviceModel { get { return "Stand-in Device"; } }
-        public static string operatingSystem { get { return "Android OS 9 / API-28"; } }
-        public static int systemMemorySize { get { return 2048; } }
-    }
-
     public static class Debug
     {
         public static bool isDebugBuild { get { return false; } }
         public static void Log(object message) { UnityHost.Host.Write("log", Convert.ToString(message)); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { UnityHost.Host.Write("warning", Convert.ToString(message)); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { UnityHost.Host.Write("error", Convert.ToString(message)); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception exception)
         {
             UnityHost.Host.Write("exception", exception.GetType().Name + ": " + exception.Message);
@@ -211,7 +191,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { values[key] = value; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); }
-        public static void DeleteAll() { values.Clear(); }
         public static void Save()
         {
             File.WriteAllLines(Path.Combine(Application.persistentDataPath, "playerprefs.txt"), values.Select(p => p.Key + "=" + p.Value));

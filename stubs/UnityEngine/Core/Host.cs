@@ -55,7 +55,6 @@ namespace UnityHost
         public static void AddResource(string path, UnityEngine.Object asset) { Resources.registered[path] = asset; }
 
         public static void SetSystemLanguage(SystemLanguage language) { Application.systemLanguage = language; }
-        public static void SetReachability(NetworkReachability value) { Application.internetReachability = value; }
 
         // Boots the engine as a player does: BeforeSceneLoad methods, the first scene, AfterSceneLoad methods.
         public static void Start(string firstScene = "InitScene")

@@ -108,8 +108,6 @@ namespace UnityEngine
     {
         public bool isKinematic { get; set; }
         public Vector2 velocity { get; set; }
-        public float gravityScale { get; set; } = 1f;
-        public float angularVelocity { get; set; }
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) { }
     }
 

@@ -52,7 +52,6 @@ namespace UnityEngine.SceneManagement
             return s;
         }
 
-        public static int sceneCount { get { return loaded.Count; } }
         public static Scene GetActiveScene() { return active; }
         public static bool SetActiveScene(Scene scene)
         {
@@ -156,7 +155,6 @@ namespace UnityEngine.SceneManagement
             var roots = scene.GetRootGameObjects();
             foreach (GameObject go in roots) Engine.Activate(go);
             if (Engine.deferAwake == 0) Engine.RunDeferred();
-            Time.LevelLoaded();
             if (mode == LoadSceneMode.Single && old != scene) activeSceneChanged?.Invoke(old, scene);
             sceneLoaded?.Invoke(scene, mode);
         }
