@@ -1,4 +1,5 @@
-// J26 the characters: Hippo walks and talks to the end; PepaAnimatorController's random trigger every 7 s.
+// J26 the characters: Hippo walks and talks to the end; PepaAnimatorController's random trigger every 7 s;
+// the animation-event receiver and the camera that follows the pancake.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Rendering;
@@ -39,6 +40,36 @@ namespace Tests
             Assert.InRange(Time.time - first, 6.95f, 7.05f);
             string[] triggers = { "peppa_interested", "peppa_interested_kake", "peppa_help_pankake", "joy_peppa_spoon" };
             Assert.Contains(Host.Record.Single(l => l.StartsWith("anim: peppa ") && l != "anim: peppa idle").Substring("anim: peppa ".Length), triggers);
+        }
+
+        [Fact]
+        public void AnimationEventsFireTheInspectorEventAndSoundAndTheCameraFollowsThePancake()
+        {
+            GameObject character = null, cam = null, blin = null;
+            Game.SwitchTo("animated", () =>
+            {
+                character = new GameObject("character", typeof(AnimationEventHandler));
+                cam = Game.Camera();
+                blin = new GameObject("blin");
+                Cameras follow = cam.AddComponent<Cameras>();
+                follow.camerass = cam;
+                follow.blin = blin;
+            });
+            int fired = 0;
+            var handler = character.GetComponent<AnimationEventHandler>();
+            var animationEvent = (UnityEngine.Events.UnityEvent)typeof(AnimationEventHandler).GetField("animationEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(handler);
+            animationEvent.AddListener(() => fired++);
+            typeof(AnimationEventHandler).GetField("sound", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(handler, OBTAVEL.Audio.LanguageAudio.GetSoundByName("tap"));
+            Host.ClearRecord();
+
+            character.SendMessage("InvokeEvent");
+            character.SendMessage("PlaySound");
+            Assert.Equal(1, fired);
+            Assert.True(Host.Saw("play: tap"));
+
+            blin.transform.position = new Vector3(2f, -3f, 0f);
+            Host.Frame();
+            Assert.Equal(new Vector3(0f, -3f, -10f), cam.transform.position);
         }
     }
 }

@@ -261,5 +261,17 @@ namespace Tests
             Assert.True(LocalizationText.TryParse("<LocalizationText><data><String key=\"hello\" text=\"Hallo\" /></data></LocalizationText>", TextFormat.XmlSingleRoot, out var fromXml));
             Assert.Equal("Hallo", fromXml["hello"]);
         }
+
+        [Fact]
+        public void J35_AnIconCachedForAnAliasLoadsBackAsASpriteOfItsSize()
+        {
+            Game.Boot();
+            Texture2DUtils.CacheLikeIconFor("icon-test", new Texture2D(4, 3));
+
+            Assert.True(Texture2DUtils.TryLoadIconFor("icon-test", out Sprite icon));
+            Assert.Equal(4, icon.texture.width);
+            Assert.Equal(3, icon.texture.height);
+            Assert.False(Texture2DUtils.TryLoadIconFor("icon-missing", out _));
+        }
     }
 }
