@@ -8,6 +8,5 @@ namespace Gamelogic
 
 	public interface IGenerator<out T> : IGenerator
 	{
-		new T Next();
 	}
 }

@@ -101,7 +101,6 @@ namespace UnityEngine
         {
             if (go.isPrefab || !go.activeInHierarchy) return;
             if (deferAwake > 0) { if (!deferred.Contains(go)) deferred.Add(go); return; }
-            go.awakeDone = true;
             foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList()) AwakeAndEnable(mb);
             foreach (Transform child in go.transform.children.ToList()) Activate(child.gameObject);
         }

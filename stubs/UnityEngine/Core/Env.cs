@@ -1,4 +1,4 @@
-// Plain stand-in of the Unity engine: Time, Input, Screen, Application, SystemInfo, Debug and PlayerPrefs.
+// Plain stand-in of the Unity engine: Time, Input, Screen, Application, Debug and PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -167,17 +167,13 @@ namespace UnityEngine
     {
         public static bool isDebugBuild { get { return false; } }
         public static void Log(object message) { UnityHost.Host.Write("log", Convert.ToString(message)); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { UnityHost.Host.Write("warning", Convert.ToString(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { UnityHost.Host.Write("error", Convert.ToString(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception)
         {
             UnityHost.Host.Write("exception", exception.GetType().Name + ": " + exception.Message);
             UnityHost.Host.Exceptions.Add(exception);
         }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
     }
 
     public static class PlayerPrefs
@@ -189,7 +185,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { values[key] = value; }
         public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); }
         public static void Save()
         {

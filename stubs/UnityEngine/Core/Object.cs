@@ -62,7 +62,6 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null, false); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
         {
             return (T)Clone(original, parent, null, null, instantiateInWorldSpace);
@@ -75,7 +74,6 @@ namespace UnityEngine
         {
             return (T)Clone(original, parent, position, rotation, true);
         }
-        public static Object Instantiate(Object original) { return Clone(original, null, null, null, false); }
 
         static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldSpace)
         {

@@ -1,5 +1,4 @@
 // Plain stand-in of the Unity engine: Camera (orthographic), colliders and ray casts against their bounds; 2D enter callbacks.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,9 +7,7 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
         public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
@@ -42,7 +39,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
         internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
         public Bounds bounds
@@ -61,11 +57,6 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         internal override Vector3 LocalSize { get { return size; } }
         internal override Vector3 LocalCenter { get { return center; } }
-    }
-    public class SphereCollider : Collider
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
     }
 
     public class Collider2D : Behaviour
@@ -115,7 +106,6 @@ namespace UnityEngine
     {
         internal Collision2D(Collider2D other) { collider = other; }
         public Collider2D collider { get; }
-        public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
     }
 
@@ -133,7 +123,6 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics
@@ -185,7 +174,6 @@ namespace UnityEngine
             RaycastHit2D[] all = RaycastAll(origin, direction, distance);
             return all.Length > 0 ? all[0] : default(RaycastHit2D);
         }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return RaycastAll(origin, direction, float.PositiveInfinity); }
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance)
         {
             var hits = new List<RaycastHit2D>();

@@ -27,12 +27,9 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string content;
-        readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { content = text; data = System.Text.Encoding.UTF8.GetBytes(text); }
-        internal TextAsset(byte[] bytes) { data = bytes; content = System.Text.Encoding.UTF8.GetString(bytes); }
+        public TextAsset(string text) { content = text; }
+        internal TextAsset(byte[] bytes) { content = System.Text.Encoding.UTF8.GetString(bytes); }
         public string text { get { return content; } }
-        public byte[] bytes { get { return data; } }
         public override string ToString() { return content; }
     }
 
@@ -41,7 +38,6 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
             if (registered.TryGetValue(path, out Object asset) && type.IsInstanceOfType(asset)) return asset;

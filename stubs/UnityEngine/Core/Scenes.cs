@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return SceneManager.NameOf(handle); } }
         public int buildIndex { get { return SceneManager.IndexOf(name); } }
         public bool isLoaded { get { return SceneManager.loaded.Contains(handle); } }
-        public bool IsValid() { return handle != 0; }
         public GameObject[] GetRootGameObjects()
         {
             int h = handle;
@@ -76,7 +75,6 @@ namespace UnityEngine.SceneManagement
             }
             pending.Add((sceneName, mode, null));
         }
-        public static void LoadScene(int index) { LoadScene(buildOrder[index]); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
@@ -93,9 +91,7 @@ namespace UnityEngine.SceneManagement
         public static Scene CreateScene(string sceneName) { return NewScene(sceneName); }
 
         public static bool UnloadScene(string sceneName) { return Unload(GetSceneByName(sceneName)); }
-        public static bool UnloadScene(Scene scene) { return Unload(scene); }
         public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadAsync(GetSceneByName(sceneName)); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return UnloadAsync(scene); }
         static AsyncOperation UnloadAsync(Scene scene)
         {
             if (!scene.isLoaded) return null;

@@ -1,6 +1,5 @@
 // Plain stand-in of the Unity engine: the inspector serializer's defaults for a script's serialized fields.
 using System;
-using System.Collections;
 using System.Reflection;
 
 namespace UnityEngine

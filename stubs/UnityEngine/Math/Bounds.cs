@@ -26,12 +26,6 @@ namespace UnityEngine
             set => m_Extents = value;
         }
 
-        public Vector3 size
-        {
-            get => m_Extents * 2f;
-            set => m_Extents = value * 0.5f;
-        }
-
         public Vector3 min => m_Center - m_Extents;
         public Vector3 max => m_Center + m_Extents;
 
@@ -47,8 +41,6 @@ namespace UnityEngine
             Vector3 a0 = min, a1 = max, b0 = other.min, b1 = other.max;
             return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
         }
-
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
 
         // Slab test. A ray that starts inside the box hits it at distance 0.
         public bool IntersectRay(Ray ray, out float distance)
@@ -75,13 +67,8 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool operator ==(Bounds a, Bounds b) => a.m_Center == b.m_Center && a.m_Extents == b.m_Extents;
-        public static bool operator !=(Bounds a, Bounds b) => !(a == b);
-
         public bool Equals(Bounds other) => m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents);
         public override bool Equals(object other) => other is Bounds b && Equals(b);
         public override int GetHashCode() => m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2);
-
-        public override string ToString() => $"Center: {m_Center}, Extents: {m_Extents}";
     }
 }

@@ -43,18 +43,12 @@ namespace UnityEngine
             UnityHost.Host.Write("anim", gameObject.name + " " + stateName);
         }
 
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            Play(NameOf(stateNameHash), layer, normalizedTime);
-        }
-
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id)
         {
             UnityHost.Host.Write("anim", gameObject.name + " " + NameOf(id));
         }
 
-        public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
         public void SetBool(int id, bool value) { bools[id] = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { return bools.TryGetValue(id, out bool v) && v; }

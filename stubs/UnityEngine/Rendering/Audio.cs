@@ -62,9 +62,8 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        bool playing, paused;
+        bool playing;
         float started;
-        float pausedAt;
         float oneShotEnd = float.NegativeInfinity;
 
         public AudioClip clip { get; set; }
@@ -85,22 +84,6 @@ namespace UnityEngine
             }
         }
 
-        public float time
-        {
-            get
-            {
-                if (clip == null || (!playing && !paused)) return 0f;
-                float t = paused ? pausedAt : Elapsed();
-                if (clip.length <= 0f) return 0f;
-                return loop ? t % clip.length : Math.Min(t, clip.length);
-            }
-            set
-            {
-                if (paused) pausedAt = value;
-                else started = Time.time - (Speed() > 0f ? value / Speed() : 0f);
-            }
-        }
-
         float Speed() { return Math.Abs(pitch); }
         float Elapsed() { return (Time.time - started) * Speed(); }
 
@@ -115,7 +98,6 @@ namespace UnityEngine
         {
             if (clip == null || !CanPlay()) return;
             playing = true;
-            paused = false;
             started = Time.time;
             UnityHost.Host.Write("play", clip.name);
         }
@@ -132,31 +114,19 @@ namespace UnityEngine
         public void Stop()
         {
             playing = false;
-            paused = false;
             oneShotEnd = float.NegativeInfinity;
         }
 
         public void Pause()
         {
             if (!playing) return;
-            pausedAt = Elapsed();
             playing = false;
-            paused = true;
-        }
-
-        public void UnPause()
-        {
-            if (!paused) return;
-            paused = false;
-            playing = true;
-            time = pausedAt;
         }
     }
 
     public class AudioListener : Behaviour
     {
         public static bool pause { get; set; }
-        public static float volume { get; set; } = 1f;
     }
 }
 

@@ -51,7 +51,6 @@ namespace UnityEngine
         }
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) { return positions[index]; }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
     }
