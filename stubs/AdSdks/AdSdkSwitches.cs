@@ -12,9 +12,14 @@ namespace UnityHost
         // Loads fail for the SDKs named here: "AdMob", "Chartboost", "Facebook", "Kidoz", "InMobi", "AppLovin".
         public static readonly HashSet<string> FailingSdks = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
-        internal static bool LoadFails(string sdk)
+        // A load answers on the next frame: failed while the switches say so, else loaded.
+        internal static void AnswerLoad(string sdk, Action failed, Action loaded)
         {
-            return FailLoads || FailingSdks.Contains(sdk);
+            Host.Later(() =>
+            {
+                if (FailLoads || FailingSdks.Contains(sdk)) failed();
+                else loaded();
+            });
         }
 
         // Records an ad on screen, e.g. "show: AdMob interstitial".

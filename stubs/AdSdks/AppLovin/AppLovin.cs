@@ -86,13 +86,8 @@ public static class AppLovin
 
     private static void Load(HashSet<string> loaded, string zoneId, string okEvent, string failEvent)
     {
-        Host.Later(() =>
+        AdSdkSwitches.AnswerLoad(Sdk, () => Send(failEvent, zoneId), () =>
         {
-            if (AdSdkSwitches.LoadFails(Sdk))
-            {
-                Send(failEvent, zoneId);
-                return;
-            }
             loaded.Add(zoneId);
             Send(okEvent, zoneId);
         });

@@ -19,14 +19,9 @@ namespace AudienceNetwork
 
         public void LoadAd()
         {
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(Fan.Sdk, () => { if (!disposed) AdViewDidFailWithError?.Invoke(Fan.NoFill); }, () =>
             {
                 if (disposed) return;
-                if (AdSdkSwitches.LoadFails(Fan.Sdk))
-                {
-                    AdViewDidFailWithError?.Invoke(Fan.NoFill);
-                    return;
-                }
                 loaded = true;
                 AdViewDidLoad?.Invoke();
             });

@@ -21,14 +21,9 @@ namespace AudienceNetwork
 
         public void LoadAd()
         {
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(Fan.Sdk, () => { if (!disposed) InterstitialAdDidFailWithError?.Invoke(Fan.NoFill); }, () =>
             {
                 if (disposed) return;
-                if (AdSdkSwitches.LoadFails(Fan.Sdk))
-                {
-                    InterstitialAdDidFailWithError?.Invoke(Fan.NoFill);
-                    return;
-                }
                 loaded = true;
                 InterstitialAdDidLoad?.Invoke();
             });

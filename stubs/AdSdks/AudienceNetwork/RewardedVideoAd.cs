@@ -22,14 +22,9 @@ namespace AudienceNetwork
 
         public void LoadAd()
         {
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(Fan.Sdk, () => { if (!disposed) RewardedVideoAdDidFailWithError?.Invoke(Fan.NoFill); }, () =>
             {
                 if (disposed) return;
-                if (AdSdkSwitches.LoadFails(Fan.Sdk))
-                {
-                    RewardedVideoAdDidFailWithError?.Invoke(Fan.NoFill);
-                    return;
-                }
                 loaded = true;
                 RewardedVideoAdDidLoad?.Invoke();
             });

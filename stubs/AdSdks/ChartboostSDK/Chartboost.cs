@@ -88,13 +88,8 @@ namespace ChartboostSDK
 
         public static void cacheInterstitial(CBLocation location)
         {
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(Sdk, () => didFailToLoadInterstitial?.Invoke(location, CBImpressionError.NoAdFound), () =>
             {
-                if (AdSdkSwitches.LoadFails(Sdk))
-                {
-                    didFailToLoadInterstitial?.Invoke(location, CBImpressionError.NoAdFound);
-                    return;
-                }
                 interstitials.Add(location);
                 didCacheInterstitial?.Invoke(location);
             });
@@ -116,13 +111,8 @@ namespace ChartboostSDK
 
         public static void cacheRewardedVideo(CBLocation location)
         {
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(Sdk, () => didFailToLoadRewardedVideo?.Invoke(location, CBImpressionError.NoAdFound), () =>
             {
-                if (AdSdkSwitches.LoadFails(Sdk))
-                {
-                    didFailToLoadRewardedVideo?.Invoke(location, CBImpressionError.NoAdFound);
-                    return;
-                }
                 rewardedVideos.Add(location);
                 didCacheRewardedVideo?.Invoke(location);
             });

@@ -17,14 +17,9 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(AdMob.Sdk, () => OnAdFailedToLoad?.Invoke(this, AdMob.NoFill()), () =>
             {
                 if (destroyed) return;
-                if (AdSdkSwitches.LoadFails(AdMob.Sdk))
-                {
-                    OnAdFailedToLoad?.Invoke(this, AdMob.NoFill());
-                    return;
-                }
                 loaded = true;
                 if (visible) AdSdkSwitches.Shown(AdMob.Sdk, "banner");
                 OnAdLoaded?.Invoke(this, EventArgs.Empty);

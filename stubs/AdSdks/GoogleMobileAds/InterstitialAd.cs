@@ -18,14 +18,9 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(AdMob.Sdk, () => { if (!destroyed) OnAdFailedToLoad?.Invoke(this, AdMob.NoFill()); }, () =>
             {
                 if (destroyed) return;
-                if (AdSdkSwitches.LoadFails(AdMob.Sdk))
-                {
-                    OnAdFailedToLoad?.Invoke(this, AdMob.NoFill());
-                    return;
-                }
                 loaded = true;
                 OnAdLoaded?.Invoke(this, EventArgs.Empty);
             });

@@ -22,13 +22,8 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(AdMob.Sdk, () => OnAdFailedToLoad?.Invoke(this, AdMob.NoFill()), () =>
             {
-                if (AdSdkSwitches.LoadFails(AdMob.Sdk))
-                {
-                    OnAdFailedToLoad?.Invoke(this, AdMob.NoFill());
-                    return;
-                }
                 loaded = true;
                 OnAdLoaded?.Invoke(this, EventArgs.Empty);
             });

@@ -17,14 +17,9 @@ namespace InMobiAds.Api
 
         public void LoadAd()
         {
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(InMobi.Sdk, () => OnAdLoadFailed?.Invoke(this, InMobi.NoFill()), () =>
             {
                 if (destroyed) return;
-                if (AdSdkSwitches.LoadFails(InMobi.Sdk))
-                {
-                    OnAdLoadFailed?.Invoke(this, InMobi.NoFill());
-                    return;
-                }
                 loaded = true;
                 if (visible) AdSdkSwitches.Shown(InMobi.Sdk, "banner");
                 OnAdLoadSucceeded?.Invoke(this, EventArgs.Empty);

@@ -27,13 +27,8 @@ namespace InMobiAds.Api
 
         public void LoadAd()
         {
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(InMobi.Sdk, () => OnAdLoadFailed?.Invoke(this, InMobi.NoFill()), () =>
             {
-                if (AdSdkSwitches.LoadFails(InMobi.Sdk))
-                {
-                    OnAdLoadFailed?.Invoke(this, InMobi.NoFill());
-                    return;
-                }
                 OnAdReceived?.Invoke(this, EventArgs.Empty);
                 ready = true;
                 OnAdLoadSucceeded?.Invoke(this, EventArgs.Empty);

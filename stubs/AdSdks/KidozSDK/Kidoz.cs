@@ -59,13 +59,8 @@ namespace KidozSDK
         public static void loadBanner(bool autoShow, BANNER_POSITION position)
         {
             bannerVisible = autoShow;
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(Sdk, () => bannerError?.Invoke("No offers"), () =>
             {
-                if (AdSdkSwitches.LoadFails(Sdk))
-                {
-                    bannerError?.Invoke("No offers");
-                    return;
-                }
                 bannerLoaded = true;
                 if (bannerVisible) AdSdkSwitches.Shown(Sdk, "banner");
                 bannerReady?.Invoke(string.Empty);
@@ -88,13 +83,8 @@ namespace KidozSDK
 
         public static void loadInterstitialAd(bool autoShow)
         {
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(Sdk, () => interstitialOnLoadFail?.Invoke("No offers"), () =>
             {
-                if (AdSdkSwitches.LoadFails(Sdk))
-                {
-                    interstitialOnLoadFail?.Invoke("No offers");
-                    return;
-                }
                 interstitialLoaded = true;
                 interstitialReady?.Invoke(string.Empty);
                 if (autoShow) showInterstitial();
@@ -117,13 +107,8 @@ namespace KidozSDK
 
         public static void loadRewardedAd(bool autoShow)
         {
-            Host.Later(() =>
+            AdSdkSwitches.AnswerLoad(Sdk, () => rewardedOnLoadFail?.Invoke("No offers"), () =>
             {
-                if (AdSdkSwitches.LoadFails(Sdk))
-                {
-                    rewardedOnLoadFail?.Invoke("No offers");
-                    return;
-                }
                 rewardedLoaded = true;
                 rewardedReady?.Invoke(string.Empty);
                 if (autoShow) showRewarded();
