@@ -31,24 +31,12 @@ namespace DG.Tweening
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
-            float from = 0f;
-            return Add(target, duration, () => from = target.position.x, f =>
-            {
-                var p = target.position;
-                p.x = Lerp(from, endValue, f);
-                target.position = p;
-            });
+            return Axis(target, duration, () => target.position, v => target.position = v, 0, endValue, false);
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            float from = 0f;
-            return Add(target, duration, () => from = target.position.y, f =>
-            {
-                var p = target.position;
-                p.y = Lerp(from, endValue, f);
-                target.position = p;
-            });
+            return Axis(target, duration, () => target.position, v => target.position = v, 1, endValue, false);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
@@ -60,24 +48,12 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float from = 0f;
-            return Add(target, duration, () => from = target.localPosition.x, f =>
-            {
-                var p = target.localPosition;
-                p.x = Snap(Lerp(from, endValue, f), snapping);
-                target.localPosition = p;
-            });
+            return Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 0, endValue, snapping);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float from = 0f;
-            return Add(target, duration, () => from = target.localPosition.y, f =>
-            {
-                var p = target.localPosition;
-                p.y = Snap(Lerp(from, endValue, f), snapping);
-                target.localPosition = p;
-            });
+            return Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 1, endValue, snapping);
         }
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
@@ -104,24 +80,12 @@ namespace DG.Tweening
 
         public static Tweener DOScaleX(this Transform target, float endValue, float duration)
         {
-            float from = 0f;
-            return Add(target, duration, () => from = target.localScale.x, f =>
-            {
-                var s = target.localScale;
-                s.x = Lerp(from, endValue, f);
-                target.localScale = s;
-            });
+            return Axis(target, duration, () => target.localScale, v => target.localScale = v, 0, endValue, false);
         }
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            float from = 0f;
-            return Add(target, duration, () => from = target.localScale.y, f =>
-            {
-                var s = target.localScale;
-                s.y = Lerp(from, endValue, f);
-                target.localScale = s;
-            });
+            return Axis(target, duration, () => target.localScale, v => target.localScale = v, 1, endValue, false);
         }
 
         // Kills (without completing) every tween whose target is this component; returns how many.
@@ -161,6 +125,18 @@ namespace DG.Tweening
         static Tweener Add(UnityEngine.Object target, float duration, Action startup, Action<float> apply)
         {
             return DOTweenComponent.Add(new Tweener(target, duration, startup, apply));
+        }
+
+        // One axis of a vector property; the other axes are read each frame, so tweens on two axes combine.
+        static Tweener Axis(Transform target, float duration, Func<Vector3> get, Action<Vector3> set, int axis, float endValue, bool snapping)
+        {
+            float from = 0f;
+            return Add(target, duration, () => from = get()[axis], f =>
+            {
+                Vector3 v = get();
+                v[axis] = Snap(Lerp(from, endValue, f), snapping);
+                set(v);
+            });
         }
 
         static float Lerp(float from, float to, float f) => from + (to - from) * f;
