@@ -150,6 +150,14 @@ namespace Tests
             Assert.True(Host.StepUntil(() => Host.Saw("show: AdMob banner"), 8f));
             Assert.Equal(AdPosition.TOP, ManagerGoogle.GetAdPos());
             AdsInterop.OnHideBannerAd -= hide;
+
+            // A scene that closes the small banner in its Start for the big native one keeps it closed until its close button.
+            Host.ClearRecord();
+            Game.SwitchTo(Scenes.level1, () => new GameObject("Big banner", typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(BigbannerManager)));
+            Host.Step(8);
+            Assert.False(Host.Saw("show: AdMob banner"));
+            Host.Click(GameObject.Find("Big banner"));
+            Assert.True(Host.StepUntil(() => Host.Saw("show: AdMob banner"), 8f));
         }
 
         [Fact]

@@ -45,8 +45,8 @@ namespace OBTAVEL.ADS.Core
 			Apply(SceneLoaderBase.GetCurrentSceneName());
 		}
 
-		// The rules of the scene being loaded apply as the screen darkens, those of the scene shown
-		// once it is visible again.
+		// The rules of the scene being loaded apply as the screen darkens, before its Start, so that
+		// the scene's own banner calls stand.
 		void IFadeCallbackReceiver.OnScreenBeganToGetDark()
 		{
 			Apply(SceneLoaderBase.GetTargetSceneName());
@@ -54,7 +54,6 @@ namespace OBTAVEL.ADS.Core
 
 		void IFadeCallbackReceiver.OnScreenBecameFullyVisible()
 		{
-			Apply(SceneLoaderBase.GetCurrentSceneName());
 		}
 
 		void Apply(string scene_name)
