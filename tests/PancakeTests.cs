@@ -70,8 +70,11 @@ namespace Tests
             rim.size = new Vector2(2, 0.2f);
             rim.offset = new Vector2(0, -0.6f);
             var table = Obj("стол", 0, -4);
-            table.AddComponent<BoxCollider2D>().size = new Vector2(14, 1);
+            table.AddComponent<BoxCollider2D>().size = new Vector2(10, 1);
             table.AddComponent<StolBlinCollider>();
+            var floor = Obj("пол", 0, -5);
+            floor.AddComponent<BoxCollider2D>().size = new Vector2(20, 1);
+            floor.AddComponent<dropblin>();
             var stage = Obj("blinsl", 0, 9).AddComponent<blinsl>();
             stage.scovoroda = pan.AddComponent<Animator>();
             stage.prefabblin = Host.NewPrefab("блин", g =>
@@ -138,6 +141,48 @@ namespace Tests
             Assert.Equal(Scenes.blinsl, SceneLoaderBase.GetCurrentSceneName());
             Assert.True(StolBlinCollider.active);
             Assert.False(GameObject.Find("blinsl").GetComponent<blinsl>().PanelLoseGameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J10_FromTheMenuTwoGoodTossesAndALowOneCookTwoPancakesAndTheFloorLosesInTheTransfer()
+        {
+            podbros stage = null;
+            Host.RegisterScene(Scenes.level1, () =>
+            {
+                Game.Camera();
+                Obj("сковорода", 0, -1).AddComponent<BoxCollider>();
+                var slider = Obj("Slider", 0, 3).AddComponent<Slider>();
+                slider.maxValue = 100;
+                var swing = Obj("blinup", 0, 9).AddComponent<blinup>();
+                swing.slider = slider;
+                swing.auds = swing.gameObject.AddComponent<AudioSource>();
+                stage = Obj("podbros", 0, 9).AddComponent<podbros>();
+                stage.slider = slider.gameObject;
+                stage.btnnext = UiButton("next", stage.btn);
+            });
+            MenuTests.ToMenu();
+            Host.TapWorld(GameObject.FindWithTag("blin").transform.position);
+            ToScene(Scenes.level1);
+            Assert.False(stage.slider.activeSelf);
+
+            foreach (System.Func<bool> zone in new System.Func<bool>[] { () => blinup.norm, () => blinup.norm, () => blinup.nedobros })
+            {
+                Host.TapWorld(new Vector3(0, -1));
+                Assert.True(stage.slider.activeSelf);
+                WaitFor(zone);
+                Host.TapWorld(new Vector3(0, -1));
+            }
+            Assert.Equal(2, countblin.count);
+
+            Host.RegisterScene(Scenes.blinsl, BuildTransfer);
+            Host.Click(stage.btnnext);
+            ToScene(Scenes.blinsl);
+            Host.Frame();
+            blinsl transfer = GameObject.Find("blinsl").GetComponent<blinsl>();
+            Assert.Equal("2", transfer.tblin.text);
+            Host.DragWorld(new Vector3(-3, 0), new Vector3(-8, -5));
+            Assert.True(StolBlinCollider.active);
+            Assert.True(transfer.PanelLoseGameObject.activeSelf);
         }
 
         // ---------- J11: stolblin ----------

@@ -1,8 +1,16 @@
+using UnityEngine;
+
 /// <summary>
-/// The second loss flag of the pancake transfer stage, beside StolBlinCollider.active: blinsl sets
-/// it true on start and shows the lose panel once it is false.
+/// The floor below the table: the second loss flag of the pancake transfer stage, beside
+/// StolBlinCollider.active. blinsl sets it true on start; a pancake falling onto the floor clears it.
 /// </summary>
-public static class dropblin
+public class dropblin : MonoBehaviour
 {
     public static bool active;
+
+    private void OnCollisionEnter2D(Collision2D coll)
+    {
+            active = false;
+    }
+
 }
