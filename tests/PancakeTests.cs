@@ -92,6 +92,7 @@ namespace Tests
 
         static blinsl ToTransfer(int pancakes)
         {
+            Game.Boot();                                 // the menu's Start resets the count
             countblin.count = pancakes;
             Game.SwitchTo(Scenes.blinsl, BuildTransfer);
             return GameObject.Find("blinsl").GetComponent<blinsl>();
