@@ -1,4 +1,5 @@
-// J21 ice cream, J24 biscuit oven, J25 biscuit decoration, J26 the EventSoundController events these scenes' clips raise.
+// J21 ice cream, J24 biscuit mixing and oven, J25 biscuit decoration, J26 the EventSoundController events these scenes' clips raise.
+using System.Linq;
 using OBTAVEL;
 using OBTAVEL.Audio;
 using OBTAVEL.SceneManagement;
@@ -369,6 +370,84 @@ namespace Tests
             ToScene(Scenes.Eating);
             Assert.True(EatingController.biscuit && dish != null);
             LeaveEating(dish);
+        }
+
+        [Fact]
+        public void J24_BiscuitPageIngredientsInTurnFridgeTimerThenTheOven()
+        {
+            Biscuit mixing = null;
+            GameObject page = null, sugar = null, salt = null, soda = null, lime = null;
+            EventSoundController esc = null, flour = null, egg1 = null, egg2 = null;
+            Game.SwitchTo("bookScene", () => page = MenuTests.Page(new GameObject("book"), MenuTests.Named("бисквит")));
+            Host.RegisterScene(Scenes.Biscuit, () =>
+            {
+                Game.Camera();
+                mixing = Obj("Biscuit", 0, 9, collider: false).AddComponent<Biscuit>();
+                mixing.SodaEffect = Hidden("effect");
+                mixing.Mixer = Anim("mixer", 0, 0, "mixer");
+                mixing.Miska = Anim("miska", 0, 3, collider: false);
+                mixing.Icebox = Anim("icebox", 4, 0, "icebox");
+                mixing.Timer = Obj("timer", -4, 0, "timer");
+                Anim("sax", 2, 3, collider: false);
+                egg1 = Anim("egg1", -6, -4, "egs").gameObject.AddComponent<EventSoundController>();
+                egg2 = Anim("egg2", -4, -4, "egs").gameObject.AddComponent<EventSoundController>();
+                sugar = Anim("sugar", -2, -4, "sugar").gameObject;
+                salt = Anim("salt", 0, -4, "salt").gameObject;
+                flour = Anim("flour", 2, -4, "flour").gameObject.AddComponent<EventSoundController>();
+                soda = Anim("soda", 4, -4, "soda").gameObject;
+                lime = Anim("lime", 6, -4, "lime").gameObject;
+                esc = mixing.gameObject.AddComponent<EventSoundController>();
+            });
+            Host.Click(page);
+            ToScene(Scenes.Biscuit);
+            Host.ClearRecord();
+
+            // Each tap, then the events its clip raises; the salt tapped before the sugar does nothing.
+            foreach (EventSoundController egg in new[] { egg1, egg2 })
+            {
+                Tap(egg.gameObject);
+                egg.EndEgsBiscuit();
+                esc.ActiveTap();
+            }
+            Tap(salt);
+            Tap(sugar);
+            esc.DropSugar();
+            esc.EndSugar();
+            esc.ActiveTap();
+            Tap(salt);
+            esc.EndSalt();
+            esc.ActiveTap();
+            Tap(mixing.Mixer.gameObject);
+            esc.EndMixer();
+            esc.ActiveTap();
+            Tap(flour.gameObject);
+            flour.flourBiscuit();
+            Host.Step(0.6f);
+            flour.flourBiscuit();
+            Tap(soda);
+            esc.Soda();
+            esc.EndSoda();
+            esc.ActiveTap();
+            Tap(lime);
+            esc.EndLime();
+            esc.EndUpgradeMixer();
+            Tap(mixing.Mixer.gameObject);
+            esc.DoughMix();
+            esc.EndMixing();
+            esc.ActiveTap();
+            Tap(mixing.Icebox.gameObject);
+            esc.IceBoxCloseDoor();
+            esc.ActiveTap();
+            Host.Step(3f);
+            Host.RegisterScene(Scenes.duhovka, () => Game.Camera());
+            Host.TapWorld(mixing.Timer.transform.position);
+            Assert.True(Played("timer"));
+            ToScene(Scenes.duhovka);
+            Assert.Equal(new[] { "egg1 egs", "egg2 egs", "sugar sugar", "sax saxar", "salt salt", "mixer mixer", "flour flourBiscuit", "flour idle",
+                "flour flourBiscuit", "soda soda", "lime lime", "mixer upgrademixer", "mixer mixingdough", "miska miskamixing", "icebox icebox", "icebox icedoorclose" },
+                Host.Record.Where(l => l.StartsWith("anim: ")).Select(l => l.Substring(6)));
+            Assert.True(Played("hp-5") && Played("hp-4"));
+            Assert.DoesNotContain(Host.Record, l => l.StartsWith("exception"));
         }
 
         [Fact]

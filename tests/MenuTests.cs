@@ -72,14 +72,14 @@ namespace Tests
             }
         }
 
-        static Sprite Named(string name)
+        internal static Sprite Named(string name)
         {
             Sprite sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
             sprite.name = name;
             return sprite;
         }
 
-        static GameObject Page(GameObject book, Sprite sprite)
+        internal static GameObject Page(GameObject book, Sprite sprite)
         {
             var page = new GameObject(sprite.name, typeof(Image), typeof(Button));
             page.transform.parent = book.transform;
