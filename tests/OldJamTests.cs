@@ -270,6 +270,11 @@ namespace Tests
             Assert.All(JamStove.FruitList, f => Assert.True(f == null));
             Wait(() => Scene(Scenes.JamInBank), 20f);
             Assert.True(Host.Saw("play: Clock") && Host.Saw("play: hp-155"));
+
+            Game.SwitchTo(Scenes.JamStove, StoveScene);         // played again: the jar is the first step once more
+            Assert.Equal(0, JamStove.countSugar + JamStove.countWater);
+            Tap(bank);
+            Wait(() => JamStove.Action == JamStove.Actions.Valve);
         }
 
         // ---------- J17 jars ----------

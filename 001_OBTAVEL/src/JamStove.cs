@@ -69,8 +69,7 @@ public class JamStove : MonoBehaviour
 
     public enum Actions { Bank, Valve, Colander, ValveEnd, ColanderInBowl, Sugar, WaterInBowl, Water, Fire, Drag, Timer, None }
     /// <summary>
-    /// As a static enum field, Action starts at Bank, the first value. That makes the jar the first
-    /// step.
+    /// Start sets Action to Bank on every load, which makes the jar the first step.
     /// </summary>
     public static Actions Action;
 
@@ -98,6 +97,9 @@ public class JamStove : MonoBehaviour
             OBTAVEL.AudioController.PlaySound("hp-143", StreamGroup.FX, 1f);
         });
         FruitList = new List<GameObject>();
+        Action = Actions.Bank;
+        countSugar = 0;
+        countWater = 0;
 
         CamSize.CamStartProperties(Camera.main);
         CamSize.CamProperties(2f, 2f, Pos.X);
