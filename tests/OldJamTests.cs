@@ -104,7 +104,7 @@ namespace Tests
                 if (pour == 0)
                 {
                     Assert.True(Host.Saw("play: Fruit_fall") && Host.Saw("play: hp-128"));
-                    Assert.Equal(11, OnDish(jam, "fruit").Length + OnDish(jam, "other").Length);   // the eleventh is already on its way when Update stops the pour at ten
+                    Assert.Equal(10, OnDish(jam, "fruit").Length + OnDish(jam, "other").Length);
                 }
                 for (int taps = 0; OnDish(jam, "fruit").Length > 0; taps++)
                 {
@@ -137,7 +137,7 @@ namespace Tests
             Tap(jam.Bin);         // fruit is still on the dish
             Host.Step(2.5f);
             Assert.False(Host.Saw("play: Fruit_fall"));
-            Assert.Equal(11, OnDish(jam, "fruit").Length + OnDish(jam, "other").Length);
+            Assert.Equal(10, OnDish(jam, "fruit").Length + OnDish(jam, "other").Length);
             Assert.Equal(dishAt, jam.Dish.transform.position);
             int junk = OnDish(jam, "other").Length;
             Assert.True(TapOne(jam, "other"));

@@ -24,6 +24,8 @@ public class BubbleFly : MonoBehaviour
 
     public void ResetBubble()
     {
+        // A second tap or the parent's trigger during the pop delay must not reset it again.
+        CancelInvoke();
         sr.enabled = true;
         transform.position = origin;
         rb2d.velocity = Vector2.zero;

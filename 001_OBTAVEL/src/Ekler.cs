@@ -253,15 +253,14 @@ public partial class Ekler : MonoBehaviour
                     action = 13;
                 }
             }
-            // The reference is kept in a field, so tapping a second bubble within about 1.2
-            // seconds redirects the pending Destroy to the newer bubble and leaves the first one
-            // shrunk but alive.
+            // Each tapped bubble shrinks, then is destroyed about 1.2 seconds later.
             if (gesture.pickedObject.tag == "bubble")
             {
                 InstBubble = gesture.pickedObject;
+                GameObject bubble = InstBubble;
                 gesture.pickedObject.transform.DOScale(0, 0.2f).OnComplete(() => DOVirtual.DelayedCall(1, () =>
                 {
-                    Destroy(InstBubble);
+                    Destroy(bubble);
                 }));
                 InstBubble.gameObject.transform.Find("Particle System").gameObject.SetActive(true);
             }
@@ -465,9 +464,10 @@ public partial class Ekler : MonoBehaviour
             if (hit.collider.gameObject.tag == "bubble")
             {
                 InstBubble = hit.collider.gameObject;
+                GameObject bubble = InstBubble;
                 hit.collider.gameObject.transform.DOScale(0, 0.2f).OnComplete(() => DOVirtual.DelayedCall(1, () =>
                 {
-                    Destroy(InstBubble);
+                    Destroy(bubble);
                 }));
                 InstBubble.gameObject.transform.Find("Particle System").gameObject.SetActive(true);
             }
@@ -685,7 +685,7 @@ public partial class Ekler : MonoBehaviour
     {
         if (action == 21)
         {
-            if (Timers() <= 10)
+            if (Timer <= 10)
             {
                 if (gesture.GetSwipeOrDragAngle() != 0)
                 {
@@ -723,8 +723,8 @@ public partial class Ekler : MonoBehaviour
         }
     }
     /// <summary>
-    /// Accumulates time only while action is 21. Swipe and SwitchColor call it, so Timer grows once
-    /// per call, not once per frame. On the first pass above 10 it moves to step 22.
+    /// Accumulates time only while action is 21. Swipe calls it once for each stirring swipe event,
+    /// so Timer counts the time spent stirring. On the first pass above 10 it moves to step 22.
     /// </summary>
     float Timers()
     {
@@ -799,7 +799,7 @@ public partial class Ekler : MonoBehaviour
 
         // After 2 seconds of stirring time at step 21, the water recolours to the dough shade
         // once.
-        if (Timers() >= 2 && IsSwipeSpoonColor && action == 21)
+        if (Timer >= 2 && IsSwipeSpoonColor && action == 21)
         {
             WaterPan.GetComponent<SpriteRenderer>().DOColor(new Color32(245, 255, 150, 250), 3);
             IsSwipeSpoonColor = false;

@@ -165,11 +165,11 @@ public class Jam : MonoBehaviour
     }
     /// <summary>
     /// Spawns one item every 0.1 s by calling itself when each delay ends, until 25 fruit exist or
-    /// more than 10 items have dropped in this pour.
+    /// 10 items have dropped in this pour.
     /// </summary>
     private void DropFruit()
     {
-        if (ActiveDrop && countFruit < 25 && countObj <= 10)
+        if (ActiveDrop && countFruit < 25 && countObj < 10)
         {
             DOVirtual.DelayedCall(0.1f, () =>
             {
@@ -178,9 +178,7 @@ public class Jam : MonoBehaviour
                 if (Random.Range(0, 10) <= 6)
                 {
                     countFruit += 1;
-                    // Quaternion(0,0,0,0) is not a unit quaternion; it differs from
-                    // Quaternion.identity.
-                    Fruit = Instantiate(FruitList[Random.Range(0, FruitList.Count)], PointList[0].transform.position, new Quaternion(0, 0, 0, 0));
+                    Fruit = Instantiate(FruitList[Random.Range(0, FruitList.Count)], PointList[0].transform.position, Quaternion.identity);
                     Fruit.AddComponent<JamMoveOutBasket>();
                     Fruit.transform.SetParent(Dish.transform);
                     Fruit.tag = "fruit";
@@ -189,7 +187,7 @@ public class Jam : MonoBehaviour
                 }
                 else
                 {
-                    Other = Instantiate(OtherList[Random.Range(0, OtherList.Count)], PointList[0].transform.position, new Quaternion(0, 0, 0, 0));
+                    Other = Instantiate(OtherList[Random.Range(0, OtherList.Count)], PointList[0].transform.position, Quaternion.identity);
                     Other.AddComponent<JamMoveOutBasket>();
                     Other.transform.SetParent(Dish.transform);
                     Other.tag = "other";

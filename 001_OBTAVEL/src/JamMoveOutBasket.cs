@@ -7,6 +7,8 @@ using UnityEngine;
 /// </summary>
 public class JamMoveOutBasket : MonoBehaviour
 {
+    private bool IsSent;
+
     private void Start()
     {
         gameObject.AddComponent<Rigidbody2D>();
@@ -23,8 +25,10 @@ public class JamMoveOutBasket : MonoBehaviour
     }
     private void OnMouseDown()
     {
-        if (tag == "fruit")
+        // A fruit already flying to the jar is sent only once.
+        if (tag == "fruit" && !IsSent)
         {
+            IsSent = true;
             OBTAVEL.AudioController.Release(OBTAVEL.StreamGroup.VOICE);
             // Int Range excludes the max: 130..132 for fruit and, below, 133..136 for junk.
             OBTAVEL.AudioController.PlaySound("hp-" + Random.Range(130, 133));

@@ -129,6 +129,8 @@ public class JamStove : MonoBehaviour
         print(gesture.pickedObject);
         if (gesture.pickedObject == Bank && Action == Actions.Bank)
         {
+            // FruitBank sets Valve once the jar is back, so taps while it tips or returns do nothing.
+            Action = Actions.None;
             Bank.transform.DOMove(new Vector3(2.3f, 0.611f, -1), 2).OnComplete(() =>
             {
                 Bank.transform.DORotate(new Vector3(0, 0, 245), 1).SetEase(Ease.OutElastic);
@@ -195,6 +197,7 @@ public class JamStove : MonoBehaviour
         }
         if (gesture.pickedObject == Valve && Action == Actions.ValveEnd)
         {
+            Action = Actions.None;
             GetComponent<AudioSource>().clip = LanguageAudio.GetSoundByName("tap");
             GetComponent<AudioSource>().Play();
             Valve.transform.DORotate(new Vector3(0, 0, 0), 1).OnComplete(() =>
@@ -207,6 +210,8 @@ public class JamStove : MonoBehaviour
         }
         if (gesture.pickedObject == Colander && Action == Actions.ColanderInBowl)
         {
+            // FruitBowl sets Sugar once the colander is back.
+            Action = Actions.None;
 
             // Moves the camera to the bowl before the colander travels over it.
             CamSize.CamProperties(-3.3f, 0.7f, 2.5f, 1, false);
@@ -282,11 +287,12 @@ public class JamStove : MonoBehaviour
             if (gesture.pickedObject.tag == "bubble")
             {
                 InstBubble = gesture.pickedObject;
+                GameObject bubble = InstBubble;
                 gesture.pickedObject.transform.DOScale(0, 0.2f).OnComplete(() =>
                 {
                     DOVirtual.DelayedCall(1, () =>
                     {
-                        Destroy(InstBubble);
+                        Destroy(bubble);
                     });
                 });
                 InstBubble.gameObject.transform.Find("Particle System").gameObject.SetActive(true);
