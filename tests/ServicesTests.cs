@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using OBTAVEL;
+using OBTAVEL.ADS;
 using OBTAVEL.Localization;
 using OBTAVEL.SceneManagement;
 using OBTAVEL.Utility;
@@ -32,6 +33,14 @@ namespace Tests
             public override int priority => 10;
             public override string OfferScene() => "offerRate";
             public override HashSet<string> ScenesList() => new HashSet<string> { "offerFrom" };
+        }
+
+        public sealed class AdOffer : SceneOfferBase
+        {
+            public override int priority => 20;
+            public override string OfferScene() => "adBox";
+            public override HashSet<string> ScenesList() => new HashSet<string> { "adFrom" };
+            public override OfferReply OnShow(string current_scene) => AdsInterop.ShowInterstitialAd() ? OfferReply.ShowWithAds : OfferReply.Skipped;
         }
 
         [Fact]
@@ -112,6 +121,15 @@ namespace Tests
             Assert.True(low.visible);
             low.RemoveView();
             Assert.False(OrderedViewsManager.IsVisibilityAny());
+
+            // Three views at the top order all give way to a higher one.
+            var trio = new[] { new View(), new View(), new View() };
+            foreach (View v in trio) v.AddView(1);
+            top.AddView();
+            Assert.True(top.visible && trio.All(v => !v.visible));
+            top.RemoveView();
+            Assert.True(trio.All(v => v.visible));
+            foreach (View v in trio) v.RemoveView();
         }
 
         [Fact]
@@ -138,6 +156,9 @@ namespace Tests
             Action<bool> pause = p => seen.Add("pause " + p);
             Action<bool> focus = f => seen.Add("focus " + f);
             Action quit = () => seen.Add("quit");
+            Action<bool> once = null;
+            once = p => { seen.Add("once"); ApplicationEventAgent.OnPause -= once; };
+            ApplicationEventAgent.OnPause += once;
             ApplicationEventAgent.OnPause += pause;
             ApplicationEventAgent.OnFocus += focus;
             ApplicationEventAgent.OnQuit += quit;
@@ -152,7 +173,7 @@ namespace Tests
             ApplicationEventAgent.OnFocus -= focus;
             ApplicationEventAgent.OnQuit -= quit;
 
-            Assert.Equal(new[] { "pause True", "focus False", "quit", "pause False", "focus True" }, seen);
+            Assert.Equal(new[] { "once", "pause True", "focus False", "quit", "pause False", "focus True" }, seen);
             Assert.True(Host.Saw("prefs: saved"));
         }
 
@@ -240,6 +261,26 @@ namespace Tests
         }
 
         [Fact]
+        public void J35_AnOfferWithAnAdHoldsTheSwitchAsSuspendedUntilTheAdCloses()
+        {
+            Host.RegisterScene("adBox", () => { });
+            Game.SwitchTo("adFrom", () => { });
+            Assert.True(Host.StepUntil(() => AdsInterop.manager.IsAdLoaded(AdType.Interstitial), 30f));
+            var offer = new AdOffer();
+            SceneLoaderBase.AddOffer(offer);
+            Host.RegisterScene("adTo", () => { });
+            Host.ClearRecord();
+
+            SceneLoader.SwitchToScene("adTo");
+            Assert.True(Host.StepUntil(() => Host.Record.Any(l => l.EndsWith(" interstitial")), 5f));
+            Assert.True(SceneLoaderBase.IsLoadingLevel());
+            Assert.Equal("adTo", SceneLoaderBase.GetSuspendedSceneName());
+            Assert.True(Host.StepUntil(() => !SceneLoaderBase.IsLoadingLevel(), 10f));
+            SceneLoaderBase.RemoveOffer(offer);
+            Assert.Equal("adTo", SceneLoaderBase.GetCurrentSceneName());
+        }
+
+        [Fact]
         public void J36_LangTextLoadsFromResourcesAndParsesCsvJsonAndXml()
         {
             Game.Boot();
@@ -263,6 +304,22 @@ namespace Tests
         }
 
         [Fact]
+        public void J36_ABrokenCachedOrDownloadedTextIsReportedAsAFailure()
+        {
+            Game.Boot();
+            var server = Game.LocalServer("texts.example", request => "<html>Not found</html>");
+            string cache = LoadableLangText.GetCachePath("https://texts.example/menu");
+            System.IO.File.WriteAllText(cache, "<LocalizationText><da");
+            bool? ok = null;
+            new LoadableLangText(new PathInfo("https://texts.example/", "menu"), TextFormat.XmlSingleRoot, (t, done, lang) => ok = done).LoadAsync();
+            bool answered = Host.StepUntil(() => ok != null, 10f);
+            server.Stop();
+            Assert.True(answered);
+            Assert.False(ok.Value);
+            Assert.False(System.IO.File.Exists(cache));
+        }
+
+        [Fact]
         public void J35_AnIconCachedForAnAliasLoadsBackAsASpriteOfItsSize()
         {
             Game.Boot();
@@ -272,6 +329,11 @@ namespace Tests
             Assert.Equal(4, icon.texture.width);
             Assert.Equal(3, icon.texture.height);
             Assert.False(Texture2DUtils.TryLoadIconFor("icon-missing", out _));
+
+            string broken = ConstSettings.GetStorageIconPath("icon-broken");
+            System.IO.File.WriteAllText(broken, "not an image");
+            Assert.False(Texture2DUtils.TryLoadIconFor("icon-broken", out _));
+            Assert.False(System.IO.File.Exists(broken));
         }
     }
 }

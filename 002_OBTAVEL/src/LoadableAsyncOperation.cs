@@ -32,8 +32,8 @@ namespace OBTAVEL {
 			get { return disposed || operation.isDone; }
 		}
 		public float progress {
-			// Throws NullReferenceException when the object was built with a null operation.
-			get { return operation.progress; }
+			// An object built with a null operation counts as fully loaded.
+			get { return operation == null ? 1 : operation.progress; }
 		}
 
 		/// <summary>

@@ -150,11 +150,11 @@ namespace OBTAVEL
 					// pass stops.
 					return;
 				}
-				// In simple mode the walk stops after the second hidden node, assuming the rest
-				// were already hidden.
+				// In simple mode the walk stops at the first hidden node below the order hidden
+				// first, assuming the rest were already hidden.
 				if(simple && global_visible && !visibility)
 				{
-					if(hasReactiveLower)
+					if(hasReactiveLower && current.order != current.next.order)
 						return;
 					hasReactiveLower = true;
 				}

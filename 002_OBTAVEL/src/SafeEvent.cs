@@ -30,7 +30,8 @@ namespace OBTAVEL
 
 		public void Invoke(params object[] args)
 		{
-			for(LinkedListNode<Delegate> node = invocationList.First; node != null; node = node.Next)
+			// A copy is walked, so a handler that removes itself or another does not cut the walk short.
+			for(LinkedListNode<Delegate> node = CopyToList().First; node != null; node = node.Next)
 			{
 				if(node.Value != null)
 				{

@@ -33,9 +33,10 @@ namespace OBTAVEL
         public static Texture2D Create(byte[] data, TextureFormat format = TextureFormat.RGBA32)
         {
             // The 2x2 size is only a placeholder. LoadImage replaces it with the decoded image's
-            // size.
+            // size; data that does not decode gives null.
             var result = new Texture2D(2, 2, format, false);
-            result.LoadImage(data);
+            if (!result.LoadImage(data))
+                return null;
 
             result.filterMode = FilterMode.Trilinear;
             return result;

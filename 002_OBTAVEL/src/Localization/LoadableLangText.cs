@@ -54,7 +54,11 @@ namespace OBTAVEL.Localization {
 					if (string.IsNullOrEmpty(www.error)) {
 						text = www.text;
 						if (!string.IsNullOrEmpty(text)) {
-							successfully = LocalizationText.TryParse(text, format, out result, targetLang.ToString());
+							try {
+								successfully = LocalizationText.TryParse(text, format, out result, targetLang.ToString());
+							} catch (Exception e) {
+								Utils.LogException(e, "LoadableLangText: could not parse " + identifier + "\n");
+							}
 						}
 					}
 					// onDone runs on failure too, with successfully false and result possibly
@@ -114,7 +118,11 @@ namespace OBTAVEL.Localization {
 					cache = null;
 				}
 				if (!string.IsNullOrEmpty(cache)) {
-					success = LocalizationText.TryParse(cache, format, out result, targetLang.ToString());
+					try {
+						success = LocalizationText.TryParse(cache, format, out result, targetLang.ToString());
+					} catch (Exception e) {
+						Utils.LogException(e, "LoadableLangText: Read cache error:");
+					}
 				}
 
 				if (success) {

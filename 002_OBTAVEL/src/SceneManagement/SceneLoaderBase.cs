@@ -376,8 +376,9 @@ namespace OBTAVEL.SceneManagement {
 						return reply;
 					}
 					if(reply == OfferReply.ShowWithAds) {
-						// For an offer that shows ads, switching waits for the ad close callback.
-						suspended_scene = null;
+						// For an offer that shows ads, the target is kept as the suspended scene
+						// and switching waits for the ad close callback.
+						suspended_scene = target_scene;
 						// Loadable must be regsitered to let user check internet connection etc for ad:
 						return reply;
 					}
