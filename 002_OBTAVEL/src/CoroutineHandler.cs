@@ -131,7 +131,7 @@ namespace OBTAVEL
                     if (this.repeating)
                         this.ResetInstruction();
                     //single call
-                    else return false;
+                    if (!this.repeating) return false;
                 }
 
                 this.callAction = true;
@@ -141,9 +141,9 @@ namespace OBTAVEL
             private void ResetInstruction()
             {
                 // WaitForSeconds is not an IEnumerator, so it is not reset here. Only enumerators
-                // such as WaitRealtime restart their delay.
+                // such as WaitRealtime restart their delay; one that cannot restart ends the repeat.
                 if (this.instruction is IEnumerator)
-                    try { ((IEnumerator)this.instruction).Reset(); } catch { }
+                    try { ((IEnumerator)this.instruction).Reset(); } catch (Exception e) { Utils.LogException(e, "CoroutineHandler"); this.repeating = false; }
             }
 
             public void Reset()

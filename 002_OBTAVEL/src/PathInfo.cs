@@ -150,11 +150,9 @@ namespace OBTAVEL {
 				// "a/catalog/Bundles" becomes "catalog/Bundles"; with fewer than two separators
 				// the prefix is returned as is.
 				int folder_sep = _prefix.LastIndexOf(separator);
-				if(folder_sep < 0)
+				if(folder_sep < 1)
 					return _prefix;
 
-				// When the prefix starts with "/", folder_sep is 0 and this searches from index
-				// -1, which throws ArgumentOutOfRangeException.
 				int sep = _prefix.LastIndexOf('/', folder_sep - 1);
 				if(sep < 0)
 					return _prefix;

@@ -49,7 +49,7 @@ namespace OBTAVEL
 
 		// --- Event' callers
 		public static void CallEventBeganToGetDark() {
-			for (var node = fade_receivers.First; node != null; node = node.Next) {
+			for (var node = new LinkedList<IFadeCallbackReceiver>(fade_receivers).First; node != null; node = node.Next) {
 				// Each receiver is isolated, so one throwing listener does not stop the rest from
 				// being notified.
 				try {
@@ -60,7 +60,7 @@ namespace OBTAVEL
 			}
 		}
 		public static void CallEventBecameFullyVisible() {
-			for (var node = fade_receivers.First; node != null; node = node.Next) {
+			for (var node = new LinkedList<IFadeCallbackReceiver>(fade_receivers).First; node != null; node = node.Next) {
 				try {
 					node.Value.OnScreenBecameFullyVisible();
 				} catch (Exception e) {

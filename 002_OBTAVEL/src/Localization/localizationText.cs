@@ -74,7 +74,7 @@ namespace OBTAVEL.Localization
                             csv_data[i] = new LocalTextData
                             {
                                 key = csv_tables[i]["Keys"].ToString().Trim(),
-                                text = csv_tables[i][lang_key].ToString().Trim()
+                                text = csv_tables[i].TryGetValue(lang_key, out var cell) ? cell.ToString().Trim() : string.Empty
                             };
                         }
 
