@@ -80,6 +80,14 @@ namespace Tests
                 Assert.NotNull(loaded);
                 Assert.Equal("NL", loaded.Location);
                 Assert.Single(asked);
+
+                // Rules with every list empty are read too, and give no orders; then the rules are put back.
+                File.WriteAllText(cache, "{\"Banner\":[],\"Interstitial\":[],\"Rewarded\":[]}");
+                loaded = null;
+                AdsSettings.Load(data => loaded = data);
+                Assert.Empty(loaded.Interstitial);
+                File.WriteAllText(cache, Rules);
+                AdsSettings.Load(data => loaded = data);
             }
             finally
             {
@@ -198,6 +206,9 @@ namespace Tests
             {
                 AdSdkSwitches.FailLoads = false;
             }
+            // Ads off and on again meanwhile do not lose the retry.
+            AdsInterop.EnableAds(false);
+            AdsInterop.EnableAds(true);
             // An interstitial waits 20 s before its next request.
             Host.Step(15);
             Assert.False(AdsInterop.manager.IsAdLoaded(AdType.Interstitial));

@@ -233,6 +233,7 @@ namespace OBTAVEL.ADS.Core
             // listeners keep their status.
             update_stack_version++;
             CoroutineHandler.Stop(check_intervals_loop);
+            check_intervals_loop = null;
         }
 
         void SafeDisposeAd(int index)
@@ -410,8 +411,8 @@ namespace OBTAVEL.ADS.Core
             for (int i = 0; i < status.Length; ++i)
             {
                 // A timestamp of -1 means no timer; any set timestamp, including float.MaxValue
-                // for suspended or ignored, keeps the loop alive.
-                if (status[i].status_time_stamp > -0.1f) return;
+                // for suspended or ignored, keeps the loop alive, or starts it again after a stop.
+                if (status[i].status_time_stamp > -0.1f) { StartHandlerIntervals(); return; }
             }
             
             CoroutineHandler.Stop(check_intervals_loop);
@@ -482,6 +483,7 @@ namespace OBTAVEL.ADS.Core
                 catch (Exception e)
                 {
                     Exception(e, i);
+                    if (active_index == i) active_index = -1;
                 }
             }
 
@@ -781,7 +783,7 @@ namespace OBTAVEL.ADS.Core
                 }
                 else if(native_delay == 0)
                 {
-                    type = AdStatus.Idle;
+                    type = AdStatus.Error;
                     status_time_stamp = -1f;
                 }
                 else

@@ -250,7 +250,7 @@ namespace OBTAVEL.ADS.Core
 
             // managers
             var banner_settings = settings.Banner;
-            if (banner_settings != null || banner_manager != null && banner_settings.Length > 0) // create or update
+            if (banner_settings != null || banner_manager != null && banner_settings?.Length > 0) // create or update
             {
                 banner_manager = new BannerManager(banner_settings, all_providers, banner_manager);
             }
@@ -301,7 +301,7 @@ namespace OBTAVEL.ADS.Core
 
         static void SetLocation(string location)
         {
-            if (!string.IsNullOrEmpty(location))
+            if (!string.IsNullOrEmpty(location) && all_providers != null)
             {
                 for (int i = 0; i < all_providers.Length; ++i)
                 {
@@ -338,7 +338,7 @@ namespace OBTAVEL.ADS.Core
             {
                 Utils.LogException(e, error_tag);
             }
-            for (int i = 0; i < all_providers.Length; ++i)
+            for (int i = 0; all_providers != null && i < all_providers.Length; ++i)
             {
                 try
                 {
@@ -359,7 +359,7 @@ namespace OBTAVEL.ADS.Core
 
         public void SetDebugMode(bool debug)
         {
-            for (int i = 0; i < all_providers.Length; ++i)
+            for (int i = 0; all_providers != null && i < all_providers.Length; ++i)
             {
                 try
                 {

@@ -13,8 +13,8 @@ namespace OBTAVEL.ADS.Core
 
 
 		/// <summary>
-		/// Throws NullReferenceException when all three lists are empty, because providers stays
-		/// null until the first non-empty list creates the set.
+		/// When all three lists are empty, the providers are the fallback alone and every order is
+		/// empty.
 		/// </summary>
 		internal void ParseAndOverwriteTo(AdsSettingsData data)
 		{
@@ -22,6 +22,8 @@ namespace OBTAVEL.ADS.Core
 			AddUniqueProviders(Banner, ref providers);
 			AddUniqueProviders(Interstitial, ref providers);
 			AddUniqueProviders(Rewarded, ref providers);
+			if (providers == null)
+				providers = new HashSet<MediationInfo>();
 			// The target-low provider is always added, so every non-empty order can end with it as
 			// a fallback.
 			var target_low_info = MediationInfo.CreateOBTAVELTargetLow();
@@ -56,9 +58,8 @@ namespace OBTAVEL.ADS.Core
 				return new int[] { };
 
 			int order_len = order.Length;
-			// The fallback is appended only when append_index > 0. If it landed at slot 0, it is
-			// not appended.
-			int len = append_index > 0 ? order_len + 1 : order_len;
+			// The fallback is appended when it was found (append_index > -1), at any slot.
+			int len = append_index > -1 ? order_len + 1 : order_len;
 			int[] result = new int[len];
 			for (int i = 0; i < order_len; i++)
 			{
@@ -72,7 +73,7 @@ namespace OBTAVEL.ADS.Core
 					}
 				}
 			}
-			if (append_index > 0)
+			if (append_index > -1)
 				result[order_len] = append_index;
 			return result;
 		}

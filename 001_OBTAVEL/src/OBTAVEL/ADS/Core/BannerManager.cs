@@ -66,7 +66,12 @@ namespace OBTAVEL.ADS.Core
 				size = source.size;
 				visible = source.visible;
 				last_shown_timestamp = source.last_shown_timestamp;
-				update_visible_delayed = source.update_visible_delayed;
+				// The source's pending update would run on the source, so it moves here.
+				if (source.update_visible_delayed != null)
+				{
+					CoroutineHandler.Stop(source.update_visible_delayed);
+					DelayedUpdateVisible();
+				}
 			}
 
 			AdsInterop.OnRefreshBannerAd += RefreshBannerAd;

@@ -84,8 +84,8 @@ namespace OBTAVEL.ADS.Core {
                 // button) completes it, raising OnCompleted before OnClosed.
                 if(GUI.Button(new Rect(0,0,Screen.width,Screen.height*0.5f), label + "Close\n\nrewarded")) {
                     rewarded_visible = false;
-                    rewardedListener.OnClosed();
                     rewarded_ready = false;
+                    rewardedListener.OnClosed();
                 }
 
                 if (GUI.Button(new Rect(0, Screen.height*0.5f, Screen.width, Screen.height*0.5f), label + "Complete\n\nrewarded")) {
