@@ -295,6 +295,7 @@ namespace OBTAVEL
                         {
                             currentAdsType = last;
                         }
+                        mediationViews[currentAdsType].container.SetActive(true);
                         UpdateAdsHeaderLabel();
                     }
                     return;
@@ -307,6 +308,12 @@ namespace OBTAVEL
                     mainContentTran.sizeDelta = new Vector2(0f, contentHeight);
                 }
                 mediationViews[type] = mediation;
+                if (currentAdsType == (AdType)0xff)
+                {
+                    currentAdsType = type;
+                }
+                mediation.container.SetActive(currentAdsType == type);
+                UpdateAdsHeaderLabel();
             }
             private void CreateAllMediation()
             {
@@ -323,7 +330,7 @@ namespace OBTAVEL
                 foreach (int typ in types)
                 {
                     IAdStatus[] status = AdsInterop.manager.GetStatus((AdType)typ);
-                    if (status == null || status.Length == 0)
+                    if (status == null || status.Length == 0 || mediationViews.ContainsKey((AdType)typ))
                     {
                         continue;
                     }
@@ -634,7 +641,7 @@ namespace OBTAVEL
                     IAdStatus[] status = AdsInterop.manager.GetStatus((AdType)typ);
                     if (status == null || status.Length == 0)
                     {
-                        break;
+                        continue;
                     }
                     if (mediationViews.TryGetValue((AdType)typ, out MediationView mediation))
                     {
@@ -644,7 +651,7 @@ namespace OBTAVEL
                             {
                                 mediation.elements[s].text = GetStatusInfo(status[s], s);
                             }
-                            break;
+                            continue;
                         }
                     }
                     CreateMediationView((AdType)typ);
