@@ -145,11 +145,12 @@ namespace OBTAVEL
             for (int i = 0; i < fields.Length; i++)
             {
                 var kv = fields[i].Split(new char[] { value_separator }, System.StringSplitOptions.RemoveEmptyEntries);
-                // A bare value with no key goes under default_field_name; a second bare value
-                // throws, since Add rejects a duplicate key, as do repeated keys.
+                // A bare value with no key goes under default_field_name, and a later bare value
+                // is joined to it with field_separator; repeated keys throw, since Add rejects them.
                 if (kv.Length == 1)
                 {
-                    result.Add(default_field_name, kv[0]);
+                    object earlier;
+                    result[default_field_name] = result.TryGetValue(default_field_name, out earlier) ? earlier.ToString() + field_separator + kv[0] : kv[0];
                     continue;
                 }
 

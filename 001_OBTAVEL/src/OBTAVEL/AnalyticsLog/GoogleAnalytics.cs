@@ -109,9 +109,9 @@ namespace OBTAVEL.AnalyticsLog
 			titleCat = WWW.EscapeURL(titleCat);
 			titleAction = WWW.EscapeURL(titleAction);
 			// Only the literal "CLIENT_ID" label is replaced, with the already escaped client id.
-			// Other labels go into the URL as given.
+			// Other labels are escaped like the category and action.
 			titleLabel = titleLabel == "CLIENT_ID" ?
-				clientID : titleLabel;
+				clientID : WWW.EscapeURL(titleLabel);
 
 			var url = urlPrefix + "&t=event" + urlClienInfo + "&ec=" + titleCat + "&ea=" + titleAction + "&ev=" + value + "&el=" + titleLabel + urlEndInfo;
 			CoroutineHandler.Start(Process(url));
