@@ -155,10 +155,16 @@ namespace Tests
                 Host.Step(0.2f);
                 Assert.Contains("analytics: LogScreen", Host.Record);
                 Assert.Contains("analytics: OBTAVEL_AdEvent", Host.Record);
+                // A legacy message of plain text split by semicolons is logged whole.
+#pragma warning disable CS0618
+                AnalyticsManager.LogEvent("Note", "hello;world");
+#pragma warning restore CS0618
+                Host.Step(0.2f);
                 lock (hits)
                 {
                     Assert.Contains(hits, q => q["t"] == "appview" && q["cd"].EndsWith("_" + Scenes.level2));
                     Assert.Contains(hits, q => q["t"] == "event" && q["ec"] == "OBTAVEL_AdEvent" && q["ea"].Contains("action:Shown"));
+                    Assert.Contains(hits, q => q["ec"] == "Note" && q["ea"] == "message:hello;world");
                 }
             }
             finally
@@ -190,6 +196,11 @@ namespace Tests
             Toggle product = Object.FindObjectsOfType<Toggle>().First(t => t.GetComponentInChildren<Text>().text == Products.SKU_ADMOB);
             Host.Click(product.gameObject);
             Assert.True(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
+            // Ads off: the next periodic refresh shows the interstitial no longer ready, on its own page.
+            Host.Click(ButtonLabelled(">").gameObject);
+            Host.Step(5.5f);
+            row = Object.FindObjectsOfType<PointerClickHandler>().Single(r => r.gameObject.activeInHierarchy);
+            Assert.StartsWith("<color=#ff0000ff>1. " + AdsInterop.manager.GetStatus(AdType.Interstitial)[0].GetIdentifier(), row.GetComponentInChildren<Text>().text);
             Host.Click(product.gameObject);
             Assert.False(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
             AdsBack();
