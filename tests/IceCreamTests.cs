@@ -190,7 +190,11 @@ namespace Tests
             Host.RegisterScene(Scenes.Eating, () => Game.Camera());
             Host.TapWorld(ice.glass[3].transform.position);
             Assert.True(EatingController.iceCream);
+            Host.Step(3f);
+            Tap(ice.glass[3]);
             ToScene(Scenes.Eating);
+            Host.Step(4f);
+            Assert.Single(Host.Record, "scene: Eating");
             Assert.True(dish != null);
             Assert.Equal(3, dish.transform.childCount);
             Assert.DoesNotContain(Host.Record, l => l.StartsWith("exception"));
@@ -223,6 +227,14 @@ namespace Tests
             Tap(ice.Enter);
             Assert.False(Played("timer"));
             Assert.Equal(IceCream.Action.timers, IceCream.Actions);
+            // Minus at 0:15 while the clock runs down from 2:00 changes nothing.
+            for (int i = 0; i < 8; i++) Tap(ice.Plus);
+            Tap(ice.Enter);
+            Host.Step(2.5f);
+            Assert.Equal("00:15", ice.Minutes.text + ":" + ice.Secund.text.Trim());
+            Host.TapWorld(ice.Minus.transform.position);
+            Assert.True(Host.StepUntil(() => IceCream.Actions == IceCream.Action.icecreambox, 5f));
+            Assert.Equal("00:00", ice.Minutes.text + ":" + ice.Secund.text);
         }
 
         static BiscuitOven BuildOven(out EventSoundController esc)
@@ -327,7 +339,7 @@ namespace Tests
         }
 
         [Fact]
-        public void BiscuitOvenHeldPlusOrMinusStopsAtThirtyAndZero()
+        public void BiscuitOvenHeldPlusOrMinusStepsOncePerPress()
         {
             BiscuitOven oven = BuildOven(out _);
             oven.Actions = BiscuitOven.Action.timer;
@@ -336,7 +348,8 @@ namespace Tests
             Host.Step(1f);
             Host.MouseUp();
             Host.Frame();
-            Assert.Equal(30, oven.resultTime);
+            // A press is one step of Tap1 and one of the EasyTouch tap, however long it is held.
+            Assert.Equal(10, oven.resultTime);
             Host.MouseDown(Host.WorldToScreen(oven.minus.transform.position));
             Host.Step(1f);
             Host.MouseUp();
@@ -365,9 +378,13 @@ namespace Tests
             Host.RegisterScene(Scenes.Eating, () => Game.Camera());
             Tap(deco.pudra);
             Assert.True(Host.Saw("anim: pudra pudra"));
-            Host.Step(5f);
+            Host.Step(2f);
+            Tap(deco.pudra);
+            Host.Step(2f);
             Assert.Equal(Scenes.BiscuitDecoration, SceneLoaderBase.GetCurrentSceneName());
             ToScene(Scenes.Eating);
+            Host.Step(4f);
+            Assert.Single(Host.Record, "scene: Eating");
             Assert.True(EatingController.biscuit && dish != null);
             LeaveEating(dish);
         }

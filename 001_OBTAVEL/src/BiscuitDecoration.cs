@@ -39,9 +39,9 @@ public class BiscuitDecoration : MonoBehaviour
         if (gesture.pickedObject == pudra)
         {
             pudra.GetComponent<Animator>().Play("pudra");
+            // The first tap on the powder stops listening, so only one delayed switch is scheduled.
+            EasyTouch.On_TouchStart -= Tap;
 
-            // Every tap on the powder schedules another delayed switch, so repeated taps queue
-            // repeated scene loads.
             DOVirtual.DelayedCall(7, () =>
             {
                 // The tagged object must be marked before the switch so it survives into the

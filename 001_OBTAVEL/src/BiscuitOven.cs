@@ -72,12 +72,12 @@ public class BiscuitOven : MonoBehaviour
     }
 
     /// <summary>
-    /// Tap1 runs every frame the button is held, so both it and the EasyTouch Tap can react to the
-    /// same press; Biscuit.ActiveTap is what stops a step firing twice.
+    /// Tap1 runs on the frame the button goes down, so both it and the EasyTouch Tap can react to
+    /// the same press; Biscuit.ActiveTap is what stops a step firing twice.
     /// </summary>
     void Update()
     {
-        if (Input.GetMouseButton(0))
+        if (Input.GetMouseButtonDown(0))
         {
             Tap1();
         }
@@ -170,7 +170,7 @@ public class BiscuitOven : MonoBehaviour
 
             }
 
-            if (gesture.pickedObject == minus && Actions == Action.timer && resultTime != 0)
+            if (gesture.pickedObject == minus && Actions == Action.timer && resultTime != 0 && !haveOver)
             {
                 AudioController.PlaySound("bip_02", StreamGroup.FX, 1, false);
                 Timers(-5);
@@ -274,7 +274,7 @@ public class BiscuitOven : MonoBehaviour
 
                 }
 
-                if (hit.collider.gameObject == minus && Actions == Action.timer && resultTime != 0)
+                if (hit.collider.gameObject == minus && Actions == Action.timer && resultTime != 0 && !haveOver)
                 {
                     AudioController.PlaySound("bip_02", StreamGroup.FX, 1, false);
 

@@ -222,7 +222,7 @@ public class IceCream : MonoBehaviour
                     Debug.Log("sss");
                     // ActiveTap stays false until something resets it. In this class only
                     // AttachDuct2 and AttachStick2 set it back, after the last duct or stick
-                    // lands.
+                    // lands, and TimerEnd at 0:00.
                     ActiveTap = false;
                     QiwiAnimator.Play("Qiwi");
                     QiwiAnimator.GetComponent<BoxCollider2D>().enabled = false;
@@ -504,6 +504,7 @@ public class IceCream : MonoBehaviour
                     AudioController.PlaySound("timer");
                     AudioController.PlaySound("hp-49");
                     Debug.Log("<color=purple>hp-49</color>");
+                    ActiveTap = false;
                     TimerEnd();
                     TimerIce.transform.DOLocalMove(new Vector3((float)0.01099968, (float)0.592), 2);
                     TimerIce.transform.DOScale(new Vector3((float)0.07959769, (float)0.07478251), 2).OnComplete(
@@ -567,6 +568,7 @@ public class IceCream : MonoBehaviour
                     // Set before the scene switch. The object tagged DontDestroyFull survives the
                     // load.
                     EatingController.iceCream = true;
+                    ActiveTap = false;
                     DontDestroyOnLoad(GameObject.FindWithTag("DontDestroyFull"));
                     foreach (SpriteRenderer i in OpenBleneder.GetComponentsInChildren<SpriteRenderer>())
                     {
@@ -717,6 +719,7 @@ public class IceCream : MonoBehaviour
             AudioController.Release(StreamGroup.VOICE);
             AudioController.PlaySound("hp-123");
             Actions = Action.icecreambox;
+            ActiveTap = true;
         }
     }
 
