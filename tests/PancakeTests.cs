@@ -293,6 +293,26 @@ namespace Tests
             LeaveEating(dish);
         }
 
+        [Fact]
+        public void J11_EachSyrupStrokeOfDrawlineStartsAfresh()
+        {
+            Game.SwitchTo("syrup", () =>
+            {
+                Game.Camera();
+                var blin2 = Obj("блин2", 0, 0);
+                blin2.AddComponent<BoxCollider>();
+                Obj("рисунок", 0, 9).AddComponent<Drawline>().blin2 = blin2;
+            });
+            LineRenderer line = GameObject.Find("рисунок").GetComponent<LineRenderer>();
+            GetColor.razreshitnalivat = true;
+            Host.DragWorld(new Vector3(-0.3f, 0.1f), new Vector3(0.3f, -0.1f));
+            int first = line.positionCount;
+            Host.DragWorld(new Vector3(-0.3f, -0.1f), new Vector3(0.3f, 0.1f));
+            GetColor.razreshitnalivat = false;
+            Assert.True(first > 2);
+            Assert.Equal(first, line.positionCount);
+        }
+
         // ---------- J12: dragtorting ----------
         [Fact]
         public void J12_DecorationsDroppedOnTheCakeStayOnItsPiecesOthersReturnThenTheButtonLeadsToEating()
@@ -319,6 +339,9 @@ namespace Tests
             });
             Host.ClearRecord();
 
+            // Dragged off at once, or only tapped after a drop on the cake, an item goes back where it lay.
+            Host.DragWorld(items[0].transform.position, new Vector3(4, 3));
+            Assert.Equal(new Vector3(-4, -3, 0), items[0].transform.position);
             Carry(items[0].transform.position, new Vector3(4, 3));
             Assert.Equal(new Vector3(-4, -3, 0), items[0].transform.position);
             Assert.Null(items[0].transform.parent);
@@ -333,6 +356,8 @@ namespace Tests
             }
             Host.Frame();
             Assert.True(stage.knopka.activeSelf);
+            Host.TapWorld(items[0].transform.position);
+            Assert.Equal(new Vector3(-4, -3, 0), items[0].transform.position);
 
             Host.RegisterScene(Scenes.Eating, () => Game.Camera());
             Host.Click(stage.knopka);

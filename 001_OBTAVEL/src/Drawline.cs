@@ -82,6 +82,7 @@ public class Drawline : MonoBehaviour
                             isMousePressed = true;
                             //initialise vertexcount =0 so that it resets every mouse drag
                             line.SetVertexCount(0);
+                            pointsList.Clear();
                             line.SetColors(colorsirop, colorsirop);
                         }
                     }

@@ -89,8 +89,8 @@ public class dragtorting : MonoBehaviour
             {
                 knopka.SetActive(true);
             }
-            // startpos is captured once per pick-up, on the frame after the first drag move. zagl
-            // is re-armed on every pick-up and after a drop on the plate.
+            // startpos is captured once per pick-up, on the frame after it, before the item moves.
+            // zagl is re-armed on every pick-up and after a drop on the plate.
             if (pos&&zagl)
             {
 
@@ -159,6 +159,7 @@ public class dragtorting : MonoBehaviour
                     draggingItem = true;
                     draggedObject = hit.transform.gameObject;
                     touchOffset = (Vector2)hit.transform.position - inputPosition;
+                    pos = true;
                 }
             }
         }
