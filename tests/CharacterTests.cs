@@ -32,6 +32,19 @@ namespace Tests
             Assert.Equal(180f, hippo.transform.eulerAngles.y, 3);
             Assert.True(Host.StepUntil(() => !animator.GetBool("talk"), 30f));
 
+            // A new walk replaces the one under way; a stopped walk stays where it stopped.
+            hippo.Move(new Vector3(-3f, 1f, 0f), 2f);
+            Host.Step(0.5f);
+            hippo.Move(new Vector3(0f, 4f, 0f), 0.5f);
+            Host.Step(2f);
+            Assert.Equal(new Vector3(0f, 4f, 0f), hippo.transform.position);
+            hippo.Move(new Vector3(3f, 4f, 0f), 1f);
+            Host.Step(0.5f);
+            hippo.StopMove();
+            Vector3 stopped = hippo.transform.position;
+            Host.Step(1f);
+            Assert.Equal(stopped, hippo.transform.position);
+
             Host.ClearRecord();
             Assert.True(Host.StepUntil(() => Host.Saw("anim: peppa idle"), 8f));
             float first = Time.time;

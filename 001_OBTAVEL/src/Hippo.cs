@@ -91,6 +91,7 @@ public class Hippo : MonoBehaviour
         if (moveroutine != null)
         {
             StopCoroutine(moveroutine);
+            transform.DOKill();
         }
 
         moveroutine = StartCoroutine(Moveroutine(point, time, start, end));
@@ -103,6 +104,7 @@ public class Hippo : MonoBehaviour
             return;
 
         StopCoroutine(moveroutine);
+        transform.DOKill();
         animator.SetTrigger(idleHash);
     }
 
