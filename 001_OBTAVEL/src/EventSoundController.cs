@@ -656,9 +656,9 @@ public class EventSoundController : MonoBehaviour
         if (JamStove.countSugar == 1)
         {
             JamStove.Instance.SugarSpoon.Play("idle");
-            // Calling Play("idle") just before makes Play("sugarinBowl") start again from its
-            // first frame.
-            JamStove.Instance.SugarSpoon.Play("sugarinBowl");
+            // A normalized time of 0 makes Play("sugarinBowl") start again from its first frame,
+            // although it is the state already playing.
+            JamStove.Instance.SugarSpoon.Play("sugarinBowl", -1, 0);
             AudioController.PlaySound("hp-149");
         }
         else

@@ -128,7 +128,7 @@ public class Menu : MonoBehaviour {
                         pepaAnim.SetTrigger("idle");
                         if (GameSettings.IsSoundsEnabled())
                         {
-                            AudioController.Release(StreamGroup.VOICE);
+                            AudioController.Release(StreamGroup.FX);
                             AudioController.PlaySound("gm-3", StreamGroup.FX);
                             pepamom.Play("idle_talk");
                         }
@@ -146,7 +146,7 @@ public class Menu : MonoBehaviour {
                         pepaAnim.SetTrigger("idle");
                         if (GameSettings.IsSoundsEnabled())
                         {
-                            AudioController.Release(StreamGroup.VOICE);
+                            AudioController.Release(StreamGroup.FX);
                             AudioController.PlaySound("gm-3", StreamGroup.FX);
 
                             Debug.Log("tort");
@@ -166,7 +166,7 @@ public class Menu : MonoBehaviour {
 
                         if (GameSettings.IsSoundsEnabled())
                         {
-                            AudioController.Release(StreamGroup.VOICE);
+                            AudioController.Release(StreamGroup.FX);
                             AudioController.PlaySound("gm-3", StreamGroup.FX);
                             Debug.Log("keks");
                             pepamom.Play("idle_talk");
@@ -182,7 +182,7 @@ public class Menu : MonoBehaviour {
                         pepaAnim.SetTrigger("idle");
 
                         if (GameSettings.IsSoundsEnabled()) {
-                            AudioController.Release(StreamGroup.VOICE);
+                            AudioController.Release(StreamGroup.FX);
                             AudioController.PlaySound("gm-3", StreamGroup.FX);
                             pepamom.Play("idle_talk");
                         }
@@ -212,10 +212,12 @@ public class Menu : MonoBehaviour {
                 AudioController.PlaySound("gm-1", StreamGroup.FX);
 
                 yield return new WaitForSeconds(Audio.LanguageAudio.GetSoundByName("gm-1").length);
+                if (!talkhrandmama) yield break;
 
                 AudioController.PlaySound("gm-2", StreamGroup.FX);
 
                 yield return new WaitForSeconds(Audio.LanguageAudio.GetSoundByName("gm-2").length);
+                if (!talkhrandmama) yield break;
 
                 pepamom.SetTrigger("gotoidle");
             }
@@ -310,7 +312,7 @@ public class Menu : MonoBehaviour {
         // The first hint comes 10 s after the menu opens.
         yield return new WaitForSeconds(10f);
 
-        while (true) {
+        while (IsHelp) {
             // Random.Range with ints excludes the upper bound, giving 0 to 3 for the four dishes
             // added in Start. Four yoyo loops of 0.3 s pulse twice in 1.2 s and end at the
             // starting scale.
