@@ -1,4 +1,4 @@
-// Plain stand-in of the AppLovin Unity plugin: results come back on the next frame as text events ("LOADEDINTER|zone") sent to the SetUnityAdListener object.
+// Plain stand-in of the AppLovin Unity plugin: records the consent it is given; results come back on the next frame as text events ("LOADEDINTER|zone") sent to the SetUnityAdListener object.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -27,7 +27,10 @@ public static class AppLovin
 
     public static void SetVerboseLoggingOn(string verbose) { }
 
-    public static void SetHasUserConsent(string hasUserConsent) { }
+    public static void SetHasUserConsent(string hasUserConsent)
+    {
+        Host.Write("consent", Sdk + " " + hasUserConsent);
+    }
 
     public static void SetAdPosition(float x, float y) { }
 

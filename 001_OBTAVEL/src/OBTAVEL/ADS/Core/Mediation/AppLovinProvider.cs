@@ -18,8 +18,8 @@ namespace OBTAVEL.ADS.Core.Mediation {
         /// </summary>
         private static string SDK_KEY = string.Empty;
         /// <summary>
-        /// Coalesces several consent updates in one frame into a single SDK call. The flag is reset
-        /// on the next frame.
+        /// Coalesces several consent updates in one frame into a single SDK call, made on the next
+        /// frame with the last value.
         /// </summary>
         private static bool consent_changed = false;
 
@@ -125,13 +125,13 @@ namespace OBTAVEL.ADS.Core.Mediation {
         protected override void OnConsentUpdated() {
             if (!consent_changed) {
                 consent_changed = true;
-                AppLovin.SetHasUserConsent(GetConsentString());
-                NextFrameCall.Add(ResetConsentFlag);
+                NextFrameCall.Add(SendConsent);
             }
         }
 
-        private static void ResetConsentFlag() {
+        private void SendConsent() {
             consent_changed = false;
+            AppLovin.SetHasUserConsent(GetConsentString());
         }
 
         #endregion

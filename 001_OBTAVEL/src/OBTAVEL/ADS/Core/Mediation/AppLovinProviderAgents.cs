@@ -257,7 +257,7 @@ namespace OBTAVEL.ADS.Core.Mediation {
 
             public override string LoadAd(bool position_changed, bool size_changed) {
                 if (!ad_loading) {
-                    base.LoadAd(position_changed, size_changed);
+                    ad_loading = true;
                     AppLovin.LoadRewardedInterstitial(zoneID);
                 }
 
