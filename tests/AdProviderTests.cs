@@ -39,5 +39,21 @@ namespace Tests
             Host.Step(0.2f);
             Assert.Equal("consent: AppLovin false", Last("consent"));
         }
+
+        [Fact]
+        public void TheAdMobBannerIsPlacedWhereTheSceneAsks()
+        {
+            Game.Boot();
+            Game.SwitchTo(Scenes.level1, () => new GameObject("BannerLoad", typeof(BannerLoad)));
+            Host.Step(3);
+            Host.ClearRecord();
+            Game.SwitchTo(Scenes.level4, () => { });
+            Assert.True(Host.StepUntil(() => Host.Saw("show: AdMob banner"), 8f));
+            Assert.Equal("place: AdMob banner Top", Last("place"));
+            Host.ClearRecord();
+            Game.SwitchTo(Scenes.level1, () => new GameObject("BannerLoad", typeof(BannerLoad)));
+            Assert.True(Host.StepUntil(() => Host.Saw("show: AdMob banner"), 8f));
+            Assert.Equal("place: AdMob banner Bottom", Last("place"));
+        }
     }
 }

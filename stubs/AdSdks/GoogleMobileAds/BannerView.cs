@@ -1,4 +1,4 @@
-// Plain stand-in of Google Mobile Ads' BannerView: a load answers on the next frame; show/hide record state.
+// Plain stand-in of Google Mobile Ads' BannerView: records where it is placed; a load answers on the next frame; show/hide record state.
 using System;
 using UnityHost;
 
@@ -13,7 +13,10 @@ namespace GoogleMobileAds.Api
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+        {
+            Host.Write("place", AdMob.Sdk + " banner " + position);
+        }
 
         public void LoadAd(AdRequest request)
         {

@@ -28,17 +28,17 @@ namespace OBTAVEL.ADS.Core.Mediation
             public override string LoadAd(bool position_changed, bool size_changed)
             {
                 AdSize _size = ConvertAdSize(listener.GetSize());
-                AdPosition _position = ConvertAdPosition(listener.GetPosition());
+                GoogleMobileAds.Api.AdPosition _position = ConvertAdPosition(listener.GetPosition());
 
-                // Reloads on a size change or when there is neither a ready ad nor a load in
-                // progress; otherwise the existing banner is kept.
-                if (size_changed || (!IsAdReady() && !ad_loading))
+                // Reloads on a size or position change or when there is neither a ready ad nor a
+                // load in progress; otherwise the existing banner is kept.
+                if (size_changed || position_changed || (!IsAdReady() && !ad_loading))
                 {
                     DisposeAd();
 
-                    // A new banner view for every load; ConvertAdPosition gives TopCenter, the SDK's Top.
+                    // A new banner view for every load, placed where the listener asks.
                     base.LoadAd(position_changed, size_changed);
-                    banner = new BannerView(ad_unit, new GoogleMobileAds.Api.AdSize(_size.w, _size.h), GoogleMobileAds.Api.AdPosition.Top);
+                    banner = new BannerView(ad_unit, new GoogleMobileAds.Api.AdSize(_size.w, _size.h), _position);
                     banner.OnAdFailedToLoad += Banner_OnAdFailedToLoad;
                     banner.OnAdLeavingApplication += OnAdClicked;
                     banner.OnAdLoaded += OnAdLoaded;
@@ -103,25 +103,25 @@ namespace OBTAVEL.ADS.Core.Mediation
                 return banner == null ? string.Empty : banner.MediationAdapterClassName();
             }
 
-            private AdPosition ConvertAdPosition(AdPosition pos)
+            private GoogleMobileAds.Api.AdPosition ConvertAdPosition(AdPosition pos)
             {
                 switch (pos)
                 {
                     case AdPosition.TopCenter: break;
-                    case AdPosition.TopLeft: break;
-                    case AdPosition.TopRight: break;
-                    case AdPosition.BottomCenter: break;
-                    case AdPosition.BottomLeft: break;
-                    case AdPosition.BottomRight: break;
+                    case AdPosition.TopLeft: return GoogleMobileAds.Api.AdPosition.TopLeft;
+                    case AdPosition.TopRight: return GoogleMobileAds.Api.AdPosition.TopRight;
+                    case AdPosition.BottomCenter: return GoogleMobileAds.Api.AdPosition.Bottom;
+                    case AdPosition.BottomLeft: return GoogleMobileAds.Api.AdPosition.BottomLeft;
+                    case AdPosition.BottomRight: return GoogleMobileAds.Api.AdPosition.BottomRight;
                     case AdPosition.MidCenter:
                     case AdPosition.MidLeft:
                     case AdPosition.MidRight:
-                        break;
+                        return GoogleMobileAds.Api.AdPosition.Center;
                     default: break;
                 }
 
-                // Every input maps to TopCenter; the switch has no effect on the result.
-                return AdPosition.TopCenter;
+                // TopCenter and any position the SDK has no place for go to the top.
+                return GoogleMobileAds.Api.AdPosition.Top;
             }
 
             private AdSize ConvertAdSize(AdSize ad_size)

@@ -7,9 +7,9 @@ namespace OBTAVEL.ADS.Core.Mediation.Common {
 	using UnityEngine;
 
 	/// <summary>
-	/// The child-directed tag, content rating, families flag and non-personalized flag ("npa" = "1"
-	/// when there is no consent) are added only when ad_content_settings is non-null. With null
-	/// settings, even a lack of consent is not signaled.
+	/// The child-directed tag, content rating and families flag are added only when
+	/// ad_content_settings is non-null; the non-personalized flag ("npa" = "1") is added whenever
+	/// there is no consent.
 	/// </summary>
 	public class GoogleAdsRequest {
 		public static AdRequest Build(AdContentSettings ad_content_settings, bool consent) {
@@ -25,9 +25,9 @@ namespace OBTAVEL.ADS.Core.Mediation.Common {
 				if (ad_content_settings.is_designed_for_families) {
 					builder = builder.AddExtra("is_designed_for_families", "true");
 				}
-				if (!consent) {
-					builder = builder.AddExtra("npa", "1");
-				}
+			}
+			if (!consent) {
+				builder = builder.AddExtra("npa", "1");
 			}
 			return builder.Build();
 		}
