@@ -157,10 +157,11 @@ namespace OBTAVEL.ADS.Core.Mediation
                     var size = listener.GetSize();
                     double ad_xpos = 0, ad_ypos = 0;
                     var ypv = false;
+                    var pos = listener.GetPosition();
 
                     // TopCenter falls through to the defaults: x 0 means centered, y 0 means the
                     // top edge.
-                    switch (listener.GetPosition())
+                    switch (pos)
                     {
                         case AdPosition.BottomCenter:
                         case AdPosition.MidCenter:
@@ -192,9 +193,10 @@ namespace OBTAVEL.ADS.Core.Mediation
 
                     var d_height = AdUtility.Height();
                     var d_width = AdUtility.Width();
-                    // Bottom and Mid positions both sit at the bottom edge; for example a screen
-                    // 1920 high with a 50 banner gives y = 1870.
+                    // Bottom positions sit at the bottom edge and Mid ones halfway; for example a
+                    // screen 1920 high with a 50 banner gives y = 1870 or 935.
                     ad_ypos = (!ypv) ? 0 : (d_height - size.h);
+                    if (pos == AdPosition.MidCenter || pos == AdPosition.MidLeft || pos == AdPosition.MidRight) ad_ypos *= 0.5d;
 
                     var xw = size.w;
                     // For example a screen 1080 wide with a 320 banner gives x = 380 centered, 760
