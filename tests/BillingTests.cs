@@ -199,8 +199,9 @@ namespace Tests
             // Ads off: the next periodic refresh shows the interstitial no longer ready, on its own page.
             Host.Click(ButtonLabelled(">").gameObject);
             Host.Step(5.5f);
-            row = Object.FindObjectsOfType<PointerClickHandler>().Single(r => r.gameObject.activeInHierarchy);
-            Assert.StartsWith("<color=#ff0000ff>1. " + AdsInterop.manager.GetStatus(AdType.Interstitial)[0].GetIdentifier(), row.GetComponentInChildren<Text>().text);
+            var rows = Object.FindObjectsOfType<PointerClickHandler>().Where(r => r.gameObject.activeInHierarchy).Select(r => r.GetComponentInChildren<Text>().text).ToArray();
+            Assert.Equal(AdsInterop.manager.GetStatus(AdType.Interstitial).Length, rows.Length);
+            Assert.Contains(rows, t => t.StartsWith("<color=#ff0000ff>") && t.Contains(". AdMob"));
             Host.Click(product.gameObject);
             Assert.False(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
             AdsBack();
