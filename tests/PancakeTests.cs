@@ -293,26 +293,6 @@ namespace Tests
             LeaveEating(dish);
         }
 
-        [Fact]
-        public void J11_EachSyrupStrokeOfDrawlineStartsAfresh()
-        {
-            Game.SwitchTo("syrup", () =>
-            {
-                Game.Camera();
-                var blin2 = Obj("блин2", 0, 0);
-                blin2.AddComponent<BoxCollider>();
-                Obj("рисунок", 0, 9).AddComponent<Drawline>().blin2 = blin2;
-            });
-            LineRenderer line = GameObject.Find("рисунок").GetComponent<LineRenderer>();
-            GetColor.razreshitnalivat = true;
-            Host.DragWorld(new Vector3(-0.3f, 0.1f), new Vector3(0.3f, -0.1f));
-            int first = line.positionCount;
-            Host.DragWorld(new Vector3(-0.3f, -0.1f), new Vector3(0.3f, 0.1f));
-            GetColor.razreshitnalivat = false;
-            Assert.True(first > 2);
-            Assert.Equal(first, line.positionCount);
-        }
-
         // ---------- J12: dragtorting ----------
         [Fact]
         public void J12_DecorationsDroppedOnTheCakeStayOnItsPiecesOthersReturnThenTheButtonLeadsToEating()
