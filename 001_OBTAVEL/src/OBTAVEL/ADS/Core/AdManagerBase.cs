@@ -347,12 +347,12 @@ namespace OBTAVEL.ADS.Core
                             // An Inited listener has never requested before, so a clean request
                             // from it ends the pass straight away instead of also requesting from
                             // the next provider.
-                            bool was_ignored = status.type == AdStatus.Inited;
+                            bool was_inited = status.type == AdStatus.Inited;
                             status.SetLoadingState();
                             var error = provider.Request(type, AdPosition.NA);
                             if (string.IsNullOrEmpty(error))
                             {
-                                if (was_ignored) filled = call_count_in_stack; // exit!
+                                if (was_inited) filled = call_count_in_stack; // exit!
                             }
                             else
                             {
@@ -380,12 +380,12 @@ namespace OBTAVEL.ADS.Core
 
             // The number of slots that can still be filled. For example, 3 providers with 2
             // disabled give min(2, 1) = 1.
-            var max_version = Math.Min(call_count_in_stack, providers.Length - disabledCount);
-            Log("Update Stack status. Is filled: " + filled + "/" + max_version);
+            var max_filled = Math.Min(call_count_in_stack, providers.Length - disabledCount);
+            Log("Update Stack status. Is filled: " + filled + "/" + max_filled);
 
             // Polling continues while something is loading or the stack is short, and stops only
             // once TryStopHandlerIntervals finds no pending timestamps.
-            if (isReloading || filled < max_version)
+            if (isReloading || filled < max_filled)
             {
                 StartHandlerIntervals();
             }
