@@ -42,12 +42,12 @@ namespace OBTAVEL.ADS.Core
 				{
 					// Initial position and size come from an optional game-side type found by
 					// reflection. When it is missing, bottom 320x50 is used.
-					var sblTp = Type.GetType("OBTAVEL.ADS.SmallBannerLifecycle, Assembly-CSharp", true);
-					var obj = Activator.CreateInstance(sblTp);
-					if(obj != null)
+					var lifecycle_type = Type.GetType("OBTAVEL.ADS.SmallBannerLifecycle, Assembly-CSharp", true);
+					var lifecycle = Activator.CreateInstance(lifecycle_type);
+					if(lifecycle != null)
 					{
-						size = (AdSize)sblTp.GetMethod("GetSize", BindingFlags.Public | BindingFlags.Instance, null, new Type[] { }, null).Invoke(obj,null);
-						position = (AdPosition)sblTp.GetMethod("GetPosition", BindingFlags.Public | BindingFlags.Instance, null, new Type[] { }, null).Invoke(obj, null);
+						size = (AdSize)lifecycle_type.GetMethod("GetSize", BindingFlags.Public | BindingFlags.Instance, null, new Type[] { }, null).Invoke(lifecycle,null);
+						position = (AdPosition)lifecycle_type.GetMethod("GetPosition", BindingFlags.Public | BindingFlags.Instance, null, new Type[] { }, null).Invoke(lifecycle, null);
 					}
 				}
 				catch(Exception e)
@@ -100,8 +100,8 @@ namespace OBTAVEL.ADS.Core
 			int version = update_stack_version;
             for (int i = 0; i < providers.Length && filled_count < 2; i++)
 			{
-				var info = providers[i];
-				if (info == null)
+				var provider = providers[i];
+				if (provider == null)
 				{
 					unavailable_count++;
 					continue;
@@ -122,12 +122,12 @@ namespace OBTAVEL.ADS.Core
 							var is_upd = handler.type == AdStatus.FullUpdate;
 							if(handler.type == AdStatus.Loading
 								|| handler.type == AdStatus.NotReady
-								|| info.provider.IsAdReady(type))
+								|| provider.provider.IsAdReady(type))
 							{
 								// A ready or loading provider is reused only if its banner matches
 								// the current position and size. Otherwise it is requested again.
-								bool pos_changed = info.banner_loaded_position != position;
-								bool size_changed = info.banner_size_changed && size!=null;
+								bool pos_changed = provider.banner_loaded_position != position;
+								bool size_changed = provider.banner_size_changed && size!=null;
 								if (!pos_changed && !size_changed)
 								{
 									handler.type = AdStatus.Ready;
@@ -141,7 +141,7 @@ namespace OBTAVEL.ADS.Core
 								Log(sb.ToString(), i);
 								has_work = true;
 								handler.SetLoadingState();
-								var error = info.Request(type, position);
+								var error = provider.Request(type, position);
 
 								if (string.IsNullOrEmpty(error))
 								{
@@ -167,7 +167,7 @@ namespace OBTAVEL.ADS.Core
 								has_work = true;
 								filled_count++;
 								handler.SetLoadingState();
-								var error = info.Request(type, position);
+								var error = provider.Request(type, position);
 								if (string.IsNullOrEmpty(error))
 								{
 									if (is_upd || handler.type == AdStatus.Ready)
@@ -192,23 +192,23 @@ namespace OBTAVEL.ADS.Core
 						}
 						break;
 					case AdStatus.Unavailible:
-						switch (info.state)
+						switch (provider.state)
 						{
 							case AdStatus.Ready:
 								CreateListener(i);
 								return;
 							case AdStatus.Loading:
-								info.SubscribeOnInit(this);
+								provider.SubscribeOnInit(this);
 								filled_count++;
 								has_work = true;
 								break;
 							case AdStatus.Unavailible:
-								info.SubscribeOnInit(this);
-								info.Init();
+								provider.SubscribeOnInit(this);
+								provider.Init();
 								filled_count++;
 								break;
 							case AdStatus.Error:
-								handler.message = info.error_message;
+								handler.message = provider.error_message;
 								handler.type = AdStatus.Error;
 								unavailable_count++;
 								break;
