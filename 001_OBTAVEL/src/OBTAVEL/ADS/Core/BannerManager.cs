@@ -98,7 +98,7 @@ namespace OBTAVEL.ADS.Core
 			bool has_work = false;
 			int unavailable_count = 0;
 			int version = update_stack_version;
-            for (int i = 0; i < providers.Length && filled_count < 2; i++)
+            for (int i = 0; i < providers.Length && filled_count < call_count_in_stack; i++)
 			{
 				var provider = providers[i];
 				if (provider == null)
@@ -131,7 +131,7 @@ namespace OBTAVEL.ADS.Core
 								if (!pos_changed && !size_changed)
 								{
 									handler.type = AdStatus.Ready;
-									filled_count = 2;
+									filled_count = call_count_in_stack;
 									break;
 								}
 
@@ -147,7 +147,7 @@ namespace OBTAVEL.ADS.Core
 								{
 									if (is_upd || handler.type == AdStatus.Ready)
 									{
-										filled_count = 2;
+										filled_count = call_count_in_stack;
 									}
 									else if (!is_upd && handler.type != AdStatus.NotReady)
 									{
@@ -171,7 +171,7 @@ namespace OBTAVEL.ADS.Core
 								if (string.IsNullOrEmpty(error))
 								{
 									if (is_upd || handler.type == AdStatus.Ready)
-										filled_count = 2;
+										filled_count = call_count_in_stack;
 								}
 								else
 								{
@@ -225,7 +225,7 @@ namespace OBTAVEL.ADS.Core
 			}
 			// Expected fill is two, or fewer when not enough providers are usable. Interval
 			// handlers keep running until this is reached.
-			var provider_count = Math.Min(2, providers.Length - unavailable_count);
+			var provider_count = Math.Min(call_count_in_stack, providers.Length - unavailable_count);
 			Log("Update Stack status. Is filled: " + filled_count + "/" + provider_count,-1);
 			
 			if (has_work || filled_count < provider_count)
