@@ -96,7 +96,7 @@ namespace OBTAVEL.ADS.Core
 			else if(data.providers != null && data.providers.Length > 0)
 			{
 				var target_low_info = MediationInfo.CreateOBTAVELTargetLow();
-				bool add_target = false;
+				bool has_target = false;
 				for (int i = 0; i < providers.Length; i++)
 				{
 					var info = providers[i];
@@ -110,12 +110,12 @@ namespace OBTAVEL.ADS.Core
 							}
 						}
 					}
-					if (!add_target && info.Equals(target_low_info))
-						add_target = true;
+					if (!has_target && info.Equals(target_low_info))
+						has_target = true;
 				}
 				// When the fallback is appended, its new last index is also added to every
 				// non-empty order.
-				if (!add_target)
+				if (!has_target)
 				{
 					providers = Utils.CopyAndAddToEnd(providers, target_low_info);
 				}
@@ -124,17 +124,17 @@ namespace OBTAVEL.ADS.Core
 				// off even if this object had one.
 				if (data.Banner == null || data.Banner.Length == 0)
 					Banner = new int[0];
-				else if (!add_target)
+				else if (!has_target)
 					Banner = Utils.CopyAndAddToEnd(Banner, providers.Length-1);
 
 				if (data.Interstitial == null || data.Interstitial.Length == 0)
 					Interstitial = new int[0];
-				else if (!add_target)
+				else if (!has_target)
 					Interstitial = Utils.CopyAndAddToEnd(Interstitial, providers.Length - 1);
 
 				if (data.Rewarded == null || data.Rewarded.Length == 0)
 					Rewarded = new int[0];
-				else if (!add_target)
+				else if (!has_target)
 					Rewarded = Utils.CopyAndAddToEnd(Rewarded, providers.Length - 1);
 			}
 
