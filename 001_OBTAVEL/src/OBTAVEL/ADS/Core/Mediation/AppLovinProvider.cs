@@ -96,8 +96,7 @@ namespace OBTAVEL.ADS.Core.Mediation {
                     SDK_KEY = settings.GetSDKKey();
                     // The listener object is named so that SetUnityAdListener can route SDK
                     // messages to it by name. It must survive scene loads or events are lost.
-                    var gameObject = new GameObject(event_listener_name, typeof(AppLovinEventListener));
-                    GameObject.DontDestroyOnLoad(gameObject);
+                    GameObject.DontDestroyOnLoad(new GameObject(event_listener_name, typeof(AppLovinEventListener)));
                     AppLovin.SetUnityAdListener(event_listener_name);
                     AppLovin.SetSdkKey(SDK_KEY);
 					AppLovin.InitializeSdk();
