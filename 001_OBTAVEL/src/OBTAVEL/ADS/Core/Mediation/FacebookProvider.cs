@@ -59,23 +59,23 @@ namespace OBTAVEL.ADS.Core.Mediation
 
             public override string LoadAd(bool position_changed, bool size_changed)
             {
-                var px = listener.GetSize();
+                var size = listener.GetSize();
                 // Set before the switch and then overwritten in every branch, so the switch alone
                 // decides the final value.
-                size_ok = IsSupportedSize(px);
-                AudienceNetwork.AdSize ads;
+                size_ok = IsSupportedSize(size);
+                AudienceNetwork.AdSize ad_size;
                 // Only heights of 50, 90 and 250 map to an SDK size; any other height returns an
                 // error string and no request is made.
-                switch (px.h)
+                switch (size.h)
                 {
                     case 50:
-                        ads = AudienceNetwork.AdSize.BANNER_HEIGHT_50;
+                        ad_size = AudienceNetwork.AdSize.BANNER_HEIGHT_50;
                         break;
                     case 90:
-                        ads = AudienceNetwork.AdSize.BANNER_HEIGHT_90;
+                        ad_size = AudienceNetwork.AdSize.BANNER_HEIGHT_90;
                         break;
                     case 250:
-                        ads = AudienceNetwork.AdSize.RECTANGLE_HEIGHT_250;
+                        ad_size = AudienceNetwork.AdSize.RECTANGLE_HEIGHT_250;
                         break;
                     default:
                         size_ok = false;
@@ -97,7 +97,7 @@ namespace OBTAVEL.ADS.Core.Mediation
 
                 base.LoadAd(position_changed, size_changed);
 
-                ad_view = new AdView(placementID, ads);
+                ad_view = new AdView(placementID, ad_size);
                 // Registers the view with the shared handler GameObject created in Init, which
                 // must exist before any agent loads.
                 ad_view.Register(ad_handler);
@@ -156,7 +156,7 @@ namespace OBTAVEL.ADS.Core.Mediation
 
                     var size = listener.GetSize();
                     double ad_xpos = 0, ad_ypos = 0;
-                    var ypv = false;
+                    var not_top = false;
                     var pos = listener.GetPosition();
 
                     // TopCenter falls through to the defaults: x 0 means centered, y 0 means the
@@ -165,12 +165,12 @@ namespace OBTAVEL.ADS.Core.Mediation
                     {
                         case AdPosition.BottomCenter:
                         case AdPosition.MidCenter:
-                            ypv = true;
+                            not_top = true;
                             break;
 
                         case AdPosition.BottomLeft:
                         case AdPosition.MidLeft:
-                            ypv = true;
+                            not_top = true;
                             // ad_xpos is used as a marker here: -1 means left, 1 means right, 0
                             // means centered; line 168 turns it into pixels.
                             ad_xpos = -1;
@@ -178,7 +178,7 @@ namespace OBTAVEL.ADS.Core.Mediation
 
                         case AdPosition.BottomRight:
                         case AdPosition.MidRight:
-                            ypv = true;
+                            not_top = true;
                             ad_xpos = 1;
                             break;
 
@@ -195,7 +195,7 @@ namespace OBTAVEL.ADS.Core.Mediation
                     var d_width = AdUtility.Width();
                     // Bottom positions sit at the bottom edge and Mid ones halfway; for example a
                     // screen 1920 high with a 50 banner gives y = 1870 or 935.
-                    ad_ypos = (!ypv) ? 0 : (d_height - size.h);
+                    ad_ypos = (!not_top) ? 0 : (d_height - size.h);
                     if (pos == AdPosition.MidCenter || pos == AdPosition.MidLeft || pos == AdPosition.MidRight) ad_ypos *= 0.5d;
 
                     var xw = size.w;
