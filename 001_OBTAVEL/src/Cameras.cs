@@ -14,7 +14,6 @@ public class Cameras : MonoBehaviour
     void Update()
     {
         // Every frame this follows blin vertically, keeps the current x and pins z at -10.
-        Vector3 v = new Vector3(camerass.transform.position.x, blin.transform.position.y, -10);
-        camerass.transform.position = v;
+        camerass.transform.position = new Vector3(camerass.transform.position.x, blin.transform.position.y, -10);
     }
 }
