@@ -128,8 +128,7 @@ namespace OBTAVEL
             {
                 float contentHeight = 5f;
                 // Create solid background and add components
-                Image mainBg = baseObject.AddComponent<Image>();
-                mainBg.color = new Color(0f, 0.208f, 0.208f, 255f);
+                baseObject.AddComponent<Image>().color = new Color(0f, 0.208f, 0.208f, 255f);
 
                 RectTransform mainContentViewRect;
                 mainContentTran = AddRectView(baseTran, 1000f, out mainContentViewRect);
@@ -221,8 +220,7 @@ namespace OBTAVEL
                 AddObject("AdsHeader", mainContentTran, out headerView, new Vector4(0, 1, 1, 1), new Rect(0, -contentHeight, 0, 50), 0.5f);
                 Vector2 buttonMargin = new Vector2(-6f, -6f);
 
-                Button left = AddButton(headerView, "<", OnSwapAdsLeft);
-                RectTransform leftTran = left.GetComponent<RectTransform>();
+                RectTransform leftTran = AddButton(headerView, "<", OnSwapAdsLeft).GetComponent<RectTransform>();
                 leftTran.anchorMin = Vector2.zero;
                 leftTran.anchorMax = new Vector2(0.15f, 1f);
                 leftTran.sizeDelta = buttonMargin;
@@ -230,14 +228,12 @@ namespace OBTAVEL
                 adsHeaderType = AddText(headerView, new Vector4(0.3f, 0f, 0.7f, 1f), Rect.zero, 0.5f, 0.5f);
                 adsHeaderType.color = Color.white;
                 adsHeaderType.gameObject.AddComponent<Outline>();
-                Button toggleAll = AddButton(headerView, "Toggle All", OnToggleAllAds);
-                RectTransform toggleTran = toggleAll.GetComponent<RectTransform>();
+                RectTransform toggleTran = AddButton(headerView, "Toggle All", OnToggleAllAds).GetComponent<RectTransform>();
                 toggleTran.anchorMin = new Vector2(0.7f, 0);
                 toggleTran.anchorMax = new Vector2(0.85f, 1);
                 toggleTran.sizeDelta = buttonMargin;
 
-                Button swapRight = AddButton(headerView, ">", OnSwapAdsRight);
-                RectTransform rightTran = swapRight.GetComponent<RectTransform>();
+                RectTransform rightTran = AddButton(headerView, ">", OnSwapAdsRight).GetComponent<RectTransform>();
                 rightTran.anchorMin = new Vector2(0.85f, 0f);
                 rightTran.anchorMax = new Vector2(1f, 1f);
                 rightTran.sizeDelta = buttonMargin;
@@ -682,8 +678,7 @@ namespace OBTAVEL
 
             private string GetLastAdInfo(AdType type)
             {
-                string header = "Last " + type.ToString();
-                return header;
+                return "Last " + type.ToString();
             }
             private void UpdateLastInterInfo()
             {
