@@ -498,10 +498,10 @@ namespace OBTAVEL
             {
                 OnRewardedrResult("Fail");
             }
-            private void OnRewardedrResult(string valid)
+            private void OnRewardedrResult(string result)
             {
                 StringBuilder builder = new StringBuilder("Last Rewarded: ");
-                builder.Append(valid);
+                builder.Append(result);
                 lastRewardedInfo.text = builder.ToString();
             }
             private void ShowPanelAgain()
@@ -523,35 +523,35 @@ namespace OBTAVEL
             private void MoveBannerTopBot(ChangeToggle toggle, bool isBot)
             {
                 AdPosition newPos;
-                bool check;
+                bool isBotNow;
                 switch (ManagerGoogle.GetAdPos())
                 {
                     case AdPosition.TOP_LEFT:
                         newPos = AdPosition.BOTTOM_LEFT;
-                        check = false;
+                        isBotNow = false;
                         break;
                     case AdPosition.TOP_RIGHT:
                         newPos = AdPosition.BOTTOM_RIGHT;
-                        check = false;
+                        isBotNow = false;
                         break;
                     case AdPosition.BOTTOM:
                         newPos = AdPosition.TOP;
-                        check = true;
+                        isBotNow = true;
                         break;
                     case AdPosition.BOTTOM_LEFT:
                         newPos = AdPosition.TOP_LEFT;
-                        check = true;
+                        isBotNow = true;
                         break;
                     case AdPosition.BOTTOM_RIGHT:
                         newPos = AdPosition.TOP_RIGHT;
-                        check = true;
+                        isBotNow = true;
                         break;
                     default:
                         newPos = AdPosition.BOTTOM;
-                        check = false;
+                        isBotNow = false;
                         break;
                 }
-                if (check == isBot)
+                if (isBotNow == isBot)
                 {
                     return;
                 }
