@@ -42,14 +42,14 @@ public class Plashka_Controller : MonoBehaviour
 	public void Get_Size_Banner()
 	{
 		Vector2 bannerSizeInPX = ManagerGoogle.GetBannerSizeInPX();
-		float num = (float)Camera.main.pixelWidth;
-		float num2 = (float)Camera.main.pixelHeight;
-		float num3 = (float)Plashka_Controller.DisplayMetricsAndroid.WidthPixels;
-		float num4 = (float)Plashka_Controller.DisplayMetricsAndroid.HeightPixels;
-		Debug.Log("Size Wight  = " + num.ToString());
-		Debug.Log("Size Height  = " + num2.ToString());
-		Debug.Log("Size WightN  = " + num3.ToString());
-		Debug.Log("Size HeightN  = " + num4.ToString());
+		float cameraWidth = Camera.main.pixelWidth;
+		float cameraHeight = Camera.main.pixelHeight;
+		float displayWidth = Plashka_Controller.DisplayMetricsAndroid.WidthPixels;
+		float displayHeight = Plashka_Controller.DisplayMetricsAndroid.HeightPixels;
+		Debug.Log("Size Wight  = " + cameraWidth.ToString());
+		Debug.Log("Size Height  = " + cameraHeight.ToString());
+		Debug.Log("Size WightN  = " + displayWidth.ToString());
+		Debug.Log("Size HeightN  = " + displayHeight.ToString());
 		Debug.Log("Size plashka   111  = " + Plashka.transform.localScale);
 		Debug.Log("Size plashka   222  = " + Plashka.GetComponent<RectTransform>().localScale);
 		Debug.Log("Size banner  = " + bannerSizeInPX.ToString());
