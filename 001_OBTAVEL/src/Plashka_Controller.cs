@@ -54,10 +54,9 @@ public class Plashka_Controller : MonoBehaviour
 		Debug.Log("Size plashka   222  = " + Plashka.GetComponent<RectTransform>().localScale);
 		Debug.Log("Size banner  = " + bannerSizeInPX.ToString());
 		Debug.Log("works");
-		RectTransform component = Plashka.GetComponent<RectTransform>();
 		// At 280 dpi this gives 320*2.8/1.4 = 640 by 50*2.8/1.4 = 100. If Screen.dpi reports 0,
 		// the size becomes zero.
-		component.sizeDelta = new Vector2(320f, 50f) * (Screen.dpi / 100f) / 1.4f;
+		Plashka.GetComponent<RectTransform>().sizeDelta = new Vector2(320f, 50f) * (Screen.dpi / 100f) / 1.4f;
 		Debug.Log(Plashka.GetComponent<RectTransform>().rect.height + " " + Plashka.GetComponent<RectTransform>().rect.width);
 	}
 
