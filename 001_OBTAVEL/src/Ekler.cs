@@ -113,8 +113,7 @@ public partial class Ekler : MonoBehaviour
         IsTimer = true;
         IsCamSize = true;
 
-        float timerd = 1.5f;
-        DOVirtual.DelayedCall(timerd, () =>
+        DOVirtual.DelayedCall(1.5f, () =>
         {
             DOTween.To(() => Camera.main.orthographicSize, x => Camera.main.orthographicSize = x, 1.7f, 1f);
             Camera.main.transform.DOMoveX(-4.164f, 1f);
@@ -126,8 +125,7 @@ public partial class Ekler : MonoBehaviour
 
         // Waits for the randomly chosen intro clip plus one second before the follow-up prompt, so
         // the two voices never overlap.
-        float timerdd = LanguageAudio.GetSoundByName("hp-" + numberStartSound, true).length + 1;
-        DOVirtual.DelayedCall(timerdd, () =>
+        DOVirtual.DelayedCall(LanguageAudio.GetSoundByName("hp-" + numberStartSound, true).length + 1, () =>
         {
             AudioController.Release(StreamGroup.VOICE);
             AudioController.PlaySound("hp-78", StreamGroup.FX, 1f, false);
