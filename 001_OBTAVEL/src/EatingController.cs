@@ -333,7 +333,7 @@ public class EatingController : MonoBehaviour {
     /// <summary>
     /// Repeats the body of the walk-complete callback in Start without the walk.
     /// </summary>
-    void hm() {
+    void SitAndEat() {
 
         peppa.gameObject.transform.DOLocalMove(new Vector3(241.9f, -40.5f), 0f);
         if (torts == true) {
