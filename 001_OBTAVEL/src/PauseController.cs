@@ -29,9 +29,9 @@ public class PauseController : MonoBehaviour
         ShowPannel(false);
     }
     
-    private void ShowPannel(bool param, bool use_tween = true)
+    private void ShowPannel(bool show, bool use_tween = true)
     {
-        pannel_shown = param;
+        pannel_shown = show;
         
         if(use_tween)
         {
