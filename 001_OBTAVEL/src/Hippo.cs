@@ -108,15 +108,15 @@ public class Hippo : MonoBehaviour
         animator.SetTrigger(idleHash);
     }
 
-    IEnumerator Moveroutine(Vector3 point,float delay,Direction start,Direction end)
+    IEnumerator Moveroutine(Vector3 point,float time,Direction start,Direction end)
     {
         if(start!=Direction.None)
             LookSide(start);
 
         animator.SetTrigger(walkJoyHash);
 
-        // Linear ease keeps the walk speed constant; "delay" is the tween duration in seconds.
-        yield return transform.DOMove(point, delay).SetEase(Ease.Linear).WaitForCompletion();
+        // Linear ease keeps the walk speed constant; "time" is the tween duration in seconds.
+        yield return transform.DOMove(point, time).SetEase(Ease.Linear).WaitForCompletion();
 
         animator.SetTrigger(idleHash);
 
