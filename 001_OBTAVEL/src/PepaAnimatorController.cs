@@ -6,7 +6,7 @@ public class PepaAnimatorController : MonoBehaviour
 {
 	public static PepaAnimatorController Instance;
 	public Animator pepaAnim;
-	private string[] nmanim;
+	private string[] joyTriggers;
 	private bool activrandomanimate;
 	private bool timeact;
 	private float timeranimation;
@@ -22,7 +22,7 @@ public class PepaAnimatorController : MonoBehaviour
 
 	private void Start()
 	{
-		nmanim = new string[]
+		joyTriggers = new string[]
 		{
 			"peppa_interested",
 			"peppa_interested_kake",
@@ -56,8 +56,8 @@ public class PepaAnimatorController : MonoBehaviour
 			timeranimation = 0f;
 			pepaAnim.Play("idle");
 			// The int Range excludes 4 and picks one of four entries, matching the length of
-			// nmanim.
-			pepaAnim.SetTrigger(nmanim[UnityEngine.Random.Range(0, 4)]);
+			// joyTriggers.
+			pepaAnim.SetTrigger(joyTriggers[UnityEngine.Random.Range(0, 4)]);
 			AnimatorPeppa(7f, false);
 		}
 	}
