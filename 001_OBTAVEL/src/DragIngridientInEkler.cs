@@ -23,7 +23,7 @@ public class DragIngridientInEkler : MonoBehaviour {
     Bounds bounds2;
     Bounds bounds3;
     Bounds bounds4;
-    float dista1;
+    float dropDistance;
     public List<GameObject> ListEkler;
     float dist;
     // Use this for initialization
@@ -121,8 +121,8 @@ public class DragIngridientInEkler : MonoBehaviour {
         count = 0;
         foreach(GameObject ekler in ListEkler)
         {
-            dista1 = Vector3.Distance(draggedObject.transform.position, ekler.transform.position);
-            if (dista1 < 0.3)
+            dropDistance = Vector3.Distance(draggedObject.transform.position, ekler.transform.position);
+            if (dropDistance < 0.3)
             {
                 Destroy(draggedObject.GetComponent<BoxCollider2D>());
                 // If several entries are in range, the item ends up parented to the last one in
@@ -142,7 +142,7 @@ public class DragIngridientInEkler : MonoBehaviour {
 
 
         }
-        Debug.Log(dista1);
+        Debug.Log(dropDistance);
 
     // Every drop counts, hit or miss.
     perenos++;
