@@ -584,9 +584,9 @@ public class IceCream : MonoBehaviour
                     // 4.5 s, and the glasses start sliding off at 4 s.
                     DOVirtual.DelayedCall(2.5f, () =>
                     {
-                        iceCream[0].transform.DOLocalMoveY((float)1, 1).OnComplete(TurnIceCream0);
-                        iceCream[1].transform.DOLocalMoveY((float)1, 1).OnComplete(TurnIceCream1);
-                        iceCream[2].transform.DOLocalMoveY((float)1, 1).OnComplete(TurnIceCream2);
+                        iceCream[0].transform.DOLocalMoveY(1, 1).OnComplete(TurnIceCream0);
+                        iceCream[1].transform.DOLocalMoveY(1, 1).OnComplete(TurnIceCream1);
+                        iceCream[2].transform.DOLocalMoveY(1, 1).OnComplete(TurnIceCream2);
                         
 
                                  });
