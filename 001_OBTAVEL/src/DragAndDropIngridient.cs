@@ -16,10 +16,10 @@ using UnityEngine;
         Vector2 startscale;
         int perenos;
         public GameObject tarelka;
-        Bounds bounds1;
+        Bounds itemBounds;
         Bounds bounds2;
         Bounds bounds3;
-        Bounds bounds4;
+        Bounds blinBounds;
         float dist;
         [SerializeField]
         SpriteRenderer _blin;
@@ -100,10 +100,10 @@ using UnityEngine;
         void DropItem()
         {
 
-            bounds4 = _blin.bounds;
-            bounds1 = draggedObject.GetComponent<Renderer>().bounds;
+            blinBounds = _blin.bounds;
+            itemBounds = draggedObject.GetComponent<Renderer>().bounds;
 
-            if (bounds1.Intersects(bounds4))
+            if (itemBounds.Intersects(blinBounds))
             {
 
                 
