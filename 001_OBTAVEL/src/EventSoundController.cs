@@ -224,10 +224,8 @@ public class EventSoundController : MonoBehaviour
     public void Egs()
     {
         Ekler.Instance.EgsAction();
-        SpriteRenderer NewEgs = transform.gameObject.transform.Find("egs1").GetComponent<SpriteRenderer>();
-        NewEgs.sortingOrder += 10;
-        SpriteRenderer NewEgs2 = transform.gameObject.transform.Find("egs2").GetComponent<SpriteRenderer>();
-        NewEgs2.sortingOrder += 10;
+        transform.gameObject.transform.Find("egs1").GetComponent<SpriteRenderer>().sortingOrder += 10;
+        transform.gameObject.transform.Find("egs2").GetComponent<SpriteRenderer>().sortingOrder += 10;
     }
     public void EndEgs()
     {
