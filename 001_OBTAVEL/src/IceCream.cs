@@ -106,7 +106,7 @@ public class IceCream : MonoBehaviour
         #region CameraProperties
 
         CamProperties.CamSize.CamStartProperties(Camera.main);
-        CamProperties.CamSize.CamProperties((float)-1.86, -(float)1.26, (float)2.18, 1);
+        CamProperties.CamSize.CamProperties(-1.86f, -1.26f, 2.18f, 1);
 
         #endregion
 
@@ -178,7 +178,7 @@ public class IceCream : MonoBehaviour
         {
 
             Actions = Action.icebox;
-            CamProperties.CamSize.CamProperties((float)3.22, -(float)0.97, (float)2.18, 1);
+            CamProperties.CamSize.CamProperties(3.22f, -0.97f, 2.18f, 1);
             AudioController.Release(StreamGroup.VOICE);
             AudioController.PlaySound("hp-119");
         }
@@ -283,7 +283,7 @@ public class IceCream : MonoBehaviour
                     Debug.Log("sss");
                     ActiveTap = false;
 
-                    CamProperties.CamSize.CamProperties((float)1.31, -(float)1.26, (float)2.18, 1);
+                    CamProperties.CamSize.CamProperties(1.31f, -1.26f, 2.18f, 1);
 
                     if (countMix == 1)
                     {
@@ -384,11 +384,11 @@ public class IceCream : MonoBehaviour
                     ducts[1].GetComponent<BoxCollider2D>().enabled = false;
                     ducts[2].GetComponent<BoxCollider2D>().enabled = false;
 
-                    ducts[0].transform.DOLocalMove(new Vector3((float)1.048, (float)3.278), 1)
+                    ducts[0].transform.DOLocalMove(new Vector3(1.048f, 3.278f), 1)
                         .OnComplete(LowerDuct0);
-                    ducts[1].transform.DOLocalMove(new Vector3((float)2.466, (float)3.445), 1)
+                    ducts[1].transform.DOLocalMove(new Vector3(2.466f, 3.445f), 1)
                         .OnComplete(LowerDuct1);
-                    ducts[2].transform.DOLocalMove(new Vector3((float)3.621, (float)3.662), 1)
+                    ducts[2].transform.DOLocalMove(new Vector3(3.621f, 3.662f), 1)
                         .OnComplete(LowerDuct2);
 
                 }
@@ -413,11 +413,11 @@ public class IceCream : MonoBehaviour
                     stics[1].GetComponent<BoxCollider2D>().enabled = false;
                     stics[2].GetComponent<BoxCollider2D>().enabled = false;
 
-                    stics[0].transform.DOLocalMove(new Vector3((float)1.107, (float)2.29), 1)
+                    stics[0].transform.DOLocalMove(new Vector3(1.107f, 2.29f), 1)
                         .OnComplete(LowerStick0);
-                    stics[1].transform.DOLocalMove(new Vector3((float)3.967, (float)3.018), 1)
+                    stics[1].transform.DOLocalMove(new Vector3(3.967f, 3.018f), 1)
                         .OnComplete(LowerStick1);
-                    stics[2].transform.DOLocalMove(new Vector3((float)5.72, (float)3.06), 1)
+                    stics[2].transform.DOLocalMove(new Vector3(5.72f, 3.06f), 1)
                         .OnComplete(LowerStick2);
                 }
 
@@ -447,9 +447,9 @@ public class IceCream : MonoBehaviour
                         // Each glass is lifted first and then slid and shrunk into the fridge by
                         // its PutGlass callback. Glass 3 has the longest chain and drives the next
                         // stage.
-                        glass[5].transform.DOLocalMoveY((float)1.596, 1).OnComplete(PutGlass5InIceBox);
-                        glass[4].transform.DOLocalMoveY((float)1.587, 1).OnComplete(PutGlass4InIceBox);
-                        glass[3].transform.DOLocalMoveY((float)1.569, 1)
+                        glass[5].transform.DOLocalMoveY(1.596f, 1).OnComplete(PutGlass5InIceBox);
+                        glass[4].transform.DOLocalMoveY(1.587f, 1).OnComplete(PutGlass4InIceBox);
+                        glass[3].transform.DOLocalMoveY(1.569f, 1)
                             .OnComplete(PutGlass3InIceBox);
 
 
@@ -506,8 +506,8 @@ public class IceCream : MonoBehaviour
                     Debug.Log("<color=purple>hp-49</color>");
                     ActiveTap = false;
                     TimerEnd();
-                    TimerIce.transform.DOLocalMove(new Vector3((float)0.01099968, (float)0.592), 2);
-                    TimerIce.transform.DOScale(new Vector3((float)0.07959769, (float)0.07478251), 2).OnComplete(
+                    TimerIce.transform.DOLocalMove(new Vector3(0.01099968f, 0.592f), 2);
+                    TimerIce.transform.DOScale(new Vector3(0.07959769f, 0.07478251f), 2).OnComplete(
                         () =>
                         {
                             // The animator was disabled when the door closed. It has to be
@@ -574,12 +574,12 @@ public class IceCream : MonoBehaviour
                     {
                         i.sortingLayerName = "Default";
                     }
-                    glass[5].transform.DOLocalMove(new Vector3((float)-0.82, (float)1.846), 2);
-                    glass[5].transform.DOScale(new Vector3((float)1.057512, (float)1.057512), 2);
-                    glass[4].transform.DOLocalMove(new Vector3((float)0.246, (float)1.841), 2);
-                    glass[4].transform.DOScale(new Vector3((float)1.057512, (float)1.057512), 2);
-                    glass[3].transform.DOLocalMove(new Vector3((float)1.255, (float)1.843), 2);
-                    glass[3].transform.DOScale(new Vector3((float)1.057512, (float)1.057512), 2);
+                    glass[5].transform.DOLocalMove(new Vector3(-0.82f, 1.846f), 2);
+                    glass[5].transform.DOScale(new Vector3(1.057512f, 1.057512f), 2);
+                    glass[4].transform.DOLocalMove(new Vector3(0.246f, 1.841f), 2);
+                    glass[4].transform.DOScale(new Vector3(1.057512f, 1.057512f), 2);
+                    glass[3].transform.DOLocalMove(new Vector3(1.255f, 1.843f), 2);
+                    glass[3].transform.DOScale(new Vector3(1.057512f, 1.057512f), 2);
                     // Timing: glasses settle over 0–2 s, the ice creams rise at 2.5 s and flip by
                     // 4.5 s, and the glasses start sliding off at 4 s.
                     DOVirtual.DelayedCall(2.5f, () =>
@@ -671,7 +671,7 @@ public class IceCream : MonoBehaviour
             Minutes.GetComponent<TextMesh>().color = new Color32(0, 255, 0, 255);
             Dot.GetComponent<TextMesh>().color = new Color32(0, 255, 0, 255);
             Secund.GetComponent<TextMesh>().color = new Color32(0, 255, 0, 255);
-            DOVirtual.DelayedCall((float)0.3,
+            DOVirtual.DelayedCall(0.3f,
                 () =>
                 {
                     if (Enter.GetComponent<SpriteRenderer>().enabled)
@@ -705,7 +705,7 @@ public class IceCream : MonoBehaviour
     {
         if (hour != 0 || resultTime != 0)
         {
-            DOVirtual.DelayedCall((float)0.5, () =>
+            DOVirtual.DelayedCall(0.5f, () =>
             {
                 Timers(-15);
                 Biscuit.ActiveTap = true;
@@ -731,7 +731,7 @@ public class IceCream : MonoBehaviour
     {
         ducts[0].transform.GetComponent<SpriteRenderer>().sortingLayerName = "Default";
         ducts[0].transform.GetComponent<SpriteRenderer>().sortingOrder = 343;
-        ducts[0].transform.DOLocalMove(new Vector3((float)1.931, (float)1.963), 1)
+        ducts[0].transform.DOLocalMove(new Vector3(1.931f, 1.963f), 1)
             .OnComplete(AttachDuct0);
     }
 
@@ -739,7 +739,7 @@ public class IceCream : MonoBehaviour
     {
         ducts[1].transform.GetComponent<SpriteRenderer>().sortingLayerName = "Default";
         ducts[1].transform.GetComponent<SpriteRenderer>().sortingOrder = 343;
-        ducts[1].transform.DOLocalMove(new Vector3((float)3.714, (float)1.985), 1)
+        ducts[1].transform.DOLocalMove(new Vector3(3.714f, 1.985f), 1)
             .OnComplete(AttachDuct1);
     }
 
@@ -747,7 +747,7 @@ public class IceCream : MonoBehaviour
     {
         ducts[2].transform.GetComponent<SpriteRenderer>().sortingLayerName = "Default";
         ducts[2].transform.GetComponent<SpriteRenderer>().sortingOrder = 343;
-        ducts[2].transform.DOLocalMove(new Vector3((float)5.455, (float)2.02), 1)
+        ducts[2].transform.DOLocalMove(new Vector3(5.455f, 2.02f), 1)
             .OnComplete(AttachDuct2);
     }
 
@@ -756,7 +756,7 @@ public class IceCream : MonoBehaviour
         stics[0].transform.GetComponent<SpriteRenderer>().sortingLayerName = "Default";
         stics[0].transform.GetComponent<SpriteRenderer>().sortingOrder = 500;
         stics[0].transform.DORotate(Vector3.zero, 1);
-        stics[0].transform.DOLocalMove(new Vector3((float)1.965, (float)1.309), 1)
+        stics[0].transform.DOLocalMove(new Vector3(1.965f, 1.309f), 1)
             .OnComplete(AttachStick0);
     }
 
@@ -764,7 +764,7 @@ public class IceCream : MonoBehaviour
     {
         stics[1].transform.GetComponent<SpriteRenderer>().sortingLayerName = "Default";
         stics[1].transform.GetComponent<SpriteRenderer>().sortingOrder = 500;
-        stics[1].transform.DOLocalMove(new Vector3((float)3.901, (float)1.283), 1)
+        stics[1].transform.DOLocalMove(new Vector3(3.901f, 1.283f), 1)
             .OnComplete(AttachStick1);
     }
 
@@ -773,19 +773,19 @@ public class IceCream : MonoBehaviour
         stics[2].transform.GetComponent<SpriteRenderer>().sortingLayerName = "Default";
         stics[2].transform.GetComponent<SpriteRenderer>().sortingOrder = 500;
         stics[2].transform.DORotate(Vector3.zero, 1);
-        stics[2].transform.DOLocalMove(new Vector3((float)5.74, (float)1.25), 1)
+        stics[2].transform.DOLocalMove(new Vector3(5.74f, 1.25f), 1)
             .OnComplete(AttachStick2);
     }
     private void PutGlass5InIceBox()
     {
-        glass[5].transform.DOLocalMove(new Vector3((float)3.291, (float)1.552), 1);
-        glass[5].transform.DOScale(new Vector3((float)0.3459778, (float)0.3459778), 1);
+        glass[5].transform.DOLocalMove(new Vector3(3.291f, 1.552f), 1);
+        glass[5].transform.DOScale(new Vector3(0.3459778f, 0.3459778f), 1);
     }
 
     private void PutGlass4InIceBox()
     {
-        glass[4].transform.DOLocalMove(new Vector3((float)3.556, (float)1.543), 1);
-        glass[4].transform.DOScale(new Vector3((float)0.3459778, (float)0.3459778), 1);
+        glass[4].transform.DOLocalMove(new Vector3(3.556f, 1.543f), 1);
+        glass[4].transform.DOScale(new Vector3(0.3459778f, 0.3459778f), 1);
     }
 
     /// <summary>
@@ -795,8 +795,8 @@ public class IceCream : MonoBehaviour
     /// </summary>
     private void PutGlass3InIceBox()
     {
-        glass[3].transform.DOLocalMove(new Vector3((float)3.796, (float)1.538), 1);
-        glass[3].transform.DOScale(new Vector3((float)0.3459778, (float)0.3459778), 1).OnComplete(
+        glass[3].transform.DOLocalMove(new Vector3(3.796f, 1.538f), 1);
+        glass[3].transform.DOScale(new Vector3(0.3459778f, 0.3459778f), 1).OnComplete(
             () =>
             {
                 DOVirtual.DelayedCall(1, () =>
@@ -807,8 +807,8 @@ public class IceCream : MonoBehaviour
                     DOVirtual.DelayedCall(1, () =>
                     {
                         IceBoxAnimator.enabled = false;
-                        TimerIce.transform.DOLocalMove(new Vector3((float)-4.37, (float)0.54), 1);
-                        TimerIce.transform.DOScale(new Vector3((float)0.7240174, (float)0.6802189), 1);
+                        TimerIce.transform.DOLocalMove(new Vector3(-4.37f, 0.54f), 1);
+                        TimerIce.transform.DOScale(new Vector3(0.7240174f, 0.6802189f), 1);
                         Actions = Action.timers;
                     }).OnComplete(() =>
                     {
