@@ -5,7 +5,7 @@ using UnityEngine;
 public class BubbleController : MonoBehaviour
 {
     public bool isActive;
-    private Queue<GameObject> bubbleStack;
+    private Queue<GameObject> bubbleQueue;
     private float resetTime;
 
     public void Awake()
@@ -13,10 +13,10 @@ public class BubbleController : MonoBehaviour
         isActive = false;
 
         // Every child bubble starts queued and is reused; none are created later.
-        bubbleStack = new Queue<GameObject>();
+        bubbleQueue = new Queue<GameObject>();
         for (int i = 0; i < transform.childCount; i++)
         {
-            bubbleStack.Enqueue(transform.GetChild(i).gameObject);
+            bubbleQueue.Enqueue(transform.GetChild(i).gameObject);
         }
     }
 
@@ -25,9 +25,9 @@ public class BubbleController : MonoBehaviour
         if (isActive)
         {
             // Releases one bubble, then waits a random 0.63 to 2.5 seconds before the next.
-            if (bubbleStack.Count > 0 && resetTime <= 0)
+            if (bubbleQueue.Count > 0 && resetTime <= 0)
             {
-                GameObject go = bubbleStack.Dequeue();
+                GameObject go = bubbleQueue.Dequeue();
                 go.SetActive(true);
 
                 resetTime = Random.Range(.63f, 2.5f);
@@ -55,6 +55,6 @@ public class BubbleController : MonoBehaviour
     {
         // A returned bubble is hidden and waits at the back of the queue.
         go.SetActive(false);
-        bubbleStack.Enqueue(go);
+        bubbleQueue.Enqueue(go);
     }
 }
