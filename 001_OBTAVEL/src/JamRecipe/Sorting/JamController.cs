@@ -76,11 +76,11 @@ namespace JamRecipe.Sorting
             
             WaitForSeconds wait = new WaitForSeconds(.1f);
             Vector2 force = new Vector2(-4.2f, 1.2f);
-            var rndNum = Random.Range(10, 13);
-            var otherCount = 25 - fruitCount < 16 ?  9 : 8;
-            for (int i = 0; i < rndNum; i++)
+            var itemsToDrop = Random.Range(10, 13);
+            var fruitToDrop = 25 - fruitCount < 16 ?  9 : 8;
+            for (int i = 0; i < itemsToDrop; i++)
             {
-                if (i < otherCount) 
+                if (i < fruitToDrop) 
                 {
                     var fruit = Instantiate(fruitPref, spawnPoint.position, Quaternion.identity);
                     fruit.Init(friutSprites[Random.Range(0,friutSprites.Length)]);
