@@ -33,10 +33,10 @@ public class JamMoveOutBasket : MonoBehaviour
             // Int Range excludes the max: 130..132 for fruit and, below, 133..136 for junk.
             OBTAVEL.AudioController.PlaySound("hp-" + Random.Range(130, 133));
 
-            var t = Random.Range(0, 100);
+            var roll = Random.Range(0, 100);
             GetComponent<Rigidbody2D>().isKinematic = true;
             // About a 10% chance per tapped fruit to start the cockroach, and only once per scene.
-            if (t >= 90 && !Jam.Instance.IsTarakanKill)
+            if (roll >= 90 && !Jam.Instance.IsTarakanKill)
             {
                 TarakanObj.TarakanMove();
                 Jam.Instance.Tarakan.SetActive(true);
