@@ -324,27 +324,27 @@ namespace OBTAVEL.SceneManagement {
 				offers_list.Sort(SortByPriority);
 		}
 		static void InitializeSceneOffers(Assembly assembly) {
-			Type[] type;
+			Type[] types;
 			try {
-				type = assembly.GetTypes();
-			} catch(Exception e2) {
-				OBTAVEL.Utils.LogException(e2, "SceneLoader: create offer");
+				types = assembly.GetTypes();
+			} catch(Exception e) {
+				OBTAVEL.Utils.LogException(e, "SceneLoader: create offer");
 				return;
 			}
 
 			Type att_type = typeof(InitializeSceneOfferAttribute);
-			for(int i = 0; i < type.Length; i++)
-				if(type[i].GetCustomAttributes(att_type, false).Length != 0)
+			for(int i = 0; i < types.Length; i++)
+				if(types[i].GetCustomAttributes(att_type, false).Length != 0)
 					try {
-						ISceneOffer offer = Activator.CreateInstance(type[i]) as ISceneOffer;
+						ISceneOffer offer = Activator.CreateInstance(types[i]) as ISceneOffer;
 						if(offer == null) {
-							Debug.LogError("Offer " + type[i].FullName + " are not ISceneOffer");
+							Debug.LogError("Offer " + types[i].FullName + " are not ISceneOffer");
 							continue;
 						}
 						if(!offer.IsEmpty())
 							offers_list.Add(offer);
-					} catch(Exception e2) {
-						OBTAVEL.Utils.LogException(e2, "SceneLoader: create offer");
+					} catch(Exception e) {
+						OBTAVEL.Utils.LogException(e, "SceneLoader: create offer");
 					}
 		}
 
