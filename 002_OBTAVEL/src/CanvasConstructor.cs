@@ -187,13 +187,13 @@ namespace OBTAVEL
             var toggle = obj.AddComponent<Toggle>();
             toggle.toggleTransition = Toggle.ToggleTransition.None;
 
-            var obj2 = AddObject("Flag", tran, out var tran2);
+            var flag = AddObject("Flag", tran, out var flagTran);
             // Zero sizeDelta lets the flag's size come only from the anchors that
             // ChangeToggle.OnChange sets.
-            tran2.sizeDelta = Vector2.zero;
+            flagTran.sizeDelta = Vector2.zero;
             var options = new ChangeToggle
             {
-                background = obj2.AddComponent<Image>(),
+                background = flag.AddComponent<Image>(),
                 label = AddText(tran, Vector2.zero, Vector2.one)
             };
 
