@@ -23,7 +23,7 @@ namespace OBTAVEL
             // clears it.
             if ((object)agent == null)
             {
-                agent = (T)(AgentObject<T>)this;
+                agent = (T)this;
             }
             else
             {
