@@ -120,7 +120,7 @@ namespace OBTAVEL
         {
             // Only the container GameObject itself is protected; its components and children can
             // still be destroyed through here.
-            if ((object)obj is GameObject && (object)obj == (object)ServiceContainer.gameObject)
+            if (obj is GameObject && (object)obj == (object)ServiceContainer.gameObject)
             {
                 Debug.LogError("It is impossible to destroy a service container!");
                 return;
