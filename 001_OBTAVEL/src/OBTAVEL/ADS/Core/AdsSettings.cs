@@ -137,7 +137,7 @@ namespace OBTAVEL.ADS.Core
                                 {
                                     try
                                     {
-                                        var info = types[i].GetMethod("Create", BindingFlags.Public | BindingFlags.Static);
+                                        var info = types[i].GetMethod(AdsProviderNetAttribute.method, BindingFlags.Public | BindingFlags.Static);
                                         if (info == null)
                                             break;
                                         creator = Delegate.CreateDelegate(typeof(Func<IAdProvider>), info, true) as Func<IAdProvider>;

@@ -25,7 +25,7 @@ namespace OBTAVEL.ADS.Core
 		/// When source is given, its state is taken over and its refresh subscription is moved
 		/// here, so only one manager reacts to refresh events.
 		/// </summary>
-		public BannerManager(int[] settings, ProviderStatus[] available_providers, BannerManager source = null) : base(AdType.Banner, settings, available_providers, 20, source) 
+		public BannerManager(int[] settings, ProviderStatus[] available_providers, BannerManager source = null) : base(AdType.Banner, settings, available_providers, AdsManager.minumum_request_interval, source) 
 		{
 
 			if (source != null)

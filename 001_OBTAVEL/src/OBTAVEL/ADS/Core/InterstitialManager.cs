@@ -6,10 +6,10 @@ namespace OBTAVEL.ADS.Core {
     internal sealed class InterstitialManager : AdManagerBase {
 
         /// <summary>
-        /// The 20f value goes to the base class, whose meaning is not shown here. Passing source
+        /// The minimum request interval goes to the base class. Passing source
         /// lets a new manager be built from an existing one.
         /// </summary>
-        public InterstitialManager(int[] settings, ProviderStatus[] available_providers, InterstitialManager source = null) : base(AdType.interstitial, settings, available_providers, 20f, source) {
+        public InterstitialManager(int[] settings, ProviderStatus[] available_providers, InterstitialManager source = null) : base(AdType.interstitial, settings, available_providers, AdsManager.minumum_request_interval, source) {
         }
 
         /// <summary>

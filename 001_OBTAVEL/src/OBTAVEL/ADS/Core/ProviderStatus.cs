@@ -156,7 +156,7 @@ namespace OBTAVEL.ADS.Core
 			
 			// это нужно для того чтобы можно было понять из какой
 			// сети обваливается приложение
-			PlayerPrefs.SetString("lastadsinfoshowmediation" +
+			PlayerPrefs.SetString(AdsManager.last_info_prefs +
 				type.ToString(), identifier + " " + mediationName);
 			// Saved before ShowAd so the record is on disk even if the show itself takes the app
 			// down.
