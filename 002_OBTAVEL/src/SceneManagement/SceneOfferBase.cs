@@ -99,7 +99,7 @@ namespace OBTAVEL.SceneManagement
 
         public bool IsInvalidOfferScene(string scene_name)
         {
-            return string.IsNullOrEmpty(scene_name) || scene_name.Equals("None") || !SceneExistInBuild(scene_name);
+            return string.IsNullOrEmpty(scene_name) || scene_name.Equals(SceneLoaderBase.none_scene) || !SceneExistInBuild(scene_name);
         }
 
         public bool IsInvalidScenesList(HashSet<string> scenes_list)

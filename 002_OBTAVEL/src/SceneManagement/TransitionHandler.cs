@@ -319,7 +319,7 @@ namespace OBTAVEL.SceneManagement
 
             current_scene = SceneLoaderBase.GetCurrentSceneName();
             // An empty scene is created so a scene stays loaded while the current one unloads.
-            UnityEngine.SceneManagement.SceneManager.CreateScene("None");
+            UnityEngine.SceneManagement.SceneManager.CreateScene(SceneLoaderBase.none_scene);
             UnityEngine.AsyncOperation op = UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(current_scene);
             while (!op.isDone)
             {
