@@ -78,7 +78,7 @@ namespace OBTAVEL.ADS.Core
         public static AdsSettingsData CreateForEditor()
         {
             var result = ScriptableObject.CreateInstance<AdsSettingsData>();
-            result.providers = new MediationInfo[] { new MediationInfo("Dummy") };
+            result.providers = new MediationInfo[] { new MediationInfo(Mediation.AdNetwork.Dummy) };
             result.Banner = result.Interstitial = result.Rewarded = new int[] { 1, 0 };
 
             return result;

@@ -168,10 +168,10 @@ namespace OBTAVEL.ADS.Core
 					return false;
 				MediationInfo[] prefabs = new MediationInfo[]
 				{
-						new MediationInfo("AdMob", "High"),
-						new MediationInfo("AdMob", "Mid"),
-						new MediationInfo("AdMob", "Low"),
-						new MediationInfo("AdMobRewarded"),
+						new MediationInfo(Mediation.AdNetwork.Admob, "High"),
+						new MediationInfo(Mediation.AdNetwork.Admob, "Mid"),
+						new MediationInfo(Mediation.AdNetwork.Admob, "Low"),
+						new MediationInfo(Mediation.AdNetwork.AdmobRewarded),
 				};
 
 				Mediation.Common.GoogleBaseProvider.GoogleAdsParams[] gad_params = new Mediation.Common.GoogleBaseProvider.GoogleAdsParams[4];
@@ -279,10 +279,10 @@ namespace OBTAVEL.ADS.Core
 
 				MediationInfo[] prefabs = new MediationInfo[]
 				{
-						new MediationInfo("AdMob", "High"),
-						new MediationInfo("AdMob", "Mid"),
-						new MediationInfo("AdMob", "Low"),
-						new MediationInfo("AdMobRewarded"),
+						new MediationInfo(Mediation.AdNetwork.Admob, "High"),
+						new MediationInfo(Mediation.AdNetwork.Admob, "Mid"),
+						new MediationInfo(Mediation.AdNetwork.Admob, "Low"),
+						new MediationInfo(Mediation.AdNetwork.AdmobRewarded),
 				};
 
 				Mediation.Common.GoogleBaseProvider.GoogleAdsParams[] gad_params = new Mediation.Common.GoogleBaseProvider.GoogleAdsParams[4];

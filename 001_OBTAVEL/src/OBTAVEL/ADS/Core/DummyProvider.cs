@@ -9,7 +9,7 @@ namespace OBTAVEL.ADS.Core {
     /// Editor-only ad source: loads succeed or fail at random after request_delay, and the ads are
     /// drawn with OnGUI so that listener flows can be tested without a real network.
     /// </summary>
-    [AdsProviderNetAttribute("Dummy")]
+    [AdsProviderNetAttribute(Mediation.AdNetwork.Dummy)]
     [AddComponentMenu("")]
     public class DummyProvider : MonoBehaviour, IAdProvider, IAdAgentFactory {
 

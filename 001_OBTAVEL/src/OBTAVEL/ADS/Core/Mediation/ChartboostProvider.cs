@@ -6,7 +6,7 @@ namespace OBTAVEL.ADS.Core.Mediation {
 
 	//https://answers.chartboost.com/en-us/articles/205024025-iOS-Integration-Guide-v7
 
-	[AdsProviderNet(network: "Chartboost", singleton: true)]
+	[AdsProviderNet(network: AdNetwork.Chartboost, singleton: true)]
 	public class ChartboostProvider : AdProviderBase {
 
 		/// <summary>
@@ -141,7 +141,7 @@ namespace OBTAVEL.ADS.Core.Mediation {
 		/// </summary>
 		private static ChartboostProvider instance;
 
-		private const string network = "Chartboost";
+		private const string network = AdNetwork.Chartboost;
 		private const bool REQUEST_ON_FIRST_SESSION = false;
 		private const bool AUTO_CHACHE = false;
 		private const string demo_app_id = "YOUR_CHARTBOOST_APP_ID";

@@ -13,7 +13,7 @@ namespace OBTAVEL.ADS.Core.Mediation
     /// Adapter registered under the "Facebook" name; builds one agent per ad type from the
     /// placement IDs parsed in Init.
     /// </summary>
-    [AdsProviderNet("Facebook")]
+    [AdsProviderNet(AdNetwork.Facebook)]
     public sealed class FacebookProvider : AdProviderBase
     {
         /// <summary>
@@ -421,7 +421,7 @@ namespace OBTAVEL.ADS.Core.Mediation
             }
         }
 
-        private const string network = "Facebook";
+        private const string network = AdNetwork.Facebook;
         /// <summary>
         /// Static, so the handler object and the SDK setup are shared by all provider instances and
         /// created once per process.

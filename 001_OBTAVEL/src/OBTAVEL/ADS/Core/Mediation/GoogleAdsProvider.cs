@@ -256,7 +256,7 @@ namespace OBTAVEL.ADS.Core.Mediation
             return true;
         }
 
-        private const string network = "AdMob";
+        private const string network = AdNetwork.Admob;
 
         public override string ToString()
         {

@@ -94,7 +94,7 @@ namespace OBTAVEL.ADS.Core.Mediation
             }
             #endregion
         }
-        public const string network = "AdMobRewarded";
+        public const string network = AdNetwork.AdmobRewarded;
         private static GoogleRewardedProvider instance;
 
         protected const string demo_rewarded_ad_unit = "ca-app-pub-3940256099942544/5224354917";

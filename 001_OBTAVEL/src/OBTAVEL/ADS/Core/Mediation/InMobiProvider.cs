@@ -6,10 +6,10 @@ using OBTAVEL.ADS.Core.Mediation.Agents;
 using InMobiAds.Api;
 namespace OBTAVEL.ADS.Core.Mediation
 {
-	[AdsProviderNet("InMobi", true)]
+	[AdsProviderNet(AdNetwork.InMobi, true)]
 	public sealed class InMobiProvider : AdProviderBase
 	{
-		const string network = "InMobi";
+		const string network = AdNetwork.InMobi;
 
 		InMobiProvider () : base () 
 		{

@@ -6,12 +6,12 @@ using KidozSDK;
 
 namespace OBTAVEL.ADS.Core.Mediation
 {
-	[AdsProviderNet("Kidoz", true)]
+	[AdsProviderNet(AdNetwork.Kidoz, true)]
 	public sealed class KidozProvider : AdProviderBase
 	{
 		const string demo_publisher_id = "YOUR_KIDOZ_PUBLISHER_ID";
 		const string demo_security_token = "YOUR_KIDOZ_SECURITY_TOKEN";
-		const string network = "Kidoz";
+		const string network = AdNetwork.Kidoz;
 
 		/// <summary>
 		/// SDK events are static, so the subscriptions are added before the SDK instance is
